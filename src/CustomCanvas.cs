@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so attaching this changes nothing at runtime.
+/// </summary>
+public class CustomCanvas : MonoBehaviour
+{
+    public CustomCanvas()
+    {
+    }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}
