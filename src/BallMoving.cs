@@ -6,6 +6,13 @@ using DG.Tweening;
 /// </summary>
 public class BallMoving : MonoBehaviour
 {
+    /// <summary>Fall types sent by setFallType; CATCH (2) may take a zigzag path.</summary>
+    public enum FALL_TYPE
+    {
+        FALL_DOWN = 1,
+        CATCH = 2,
+    }
+
     private int falltype;
     private float currentPosition;
     private bool isTween;

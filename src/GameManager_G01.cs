@@ -469,7 +469,7 @@ public class GameManager_G01 : GameManager
 
         for (int i = 0; i < set_objects.Count; i++)
         {
-            if (set_objects[i].GetComponent<BalanceObject>().status == BalanceObject.STATUS.BALANCE)
+            if (set_objects[i].GetComponent<BalanceObject>().status == BalanceObject.STATUS.MOVE)
             {
                 return true;
             }
