@@ -37,6 +37,8 @@ namespace UnityEngine
         /// <summary>The host's scene table: each entry builds its scene's objects in code.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static string SceneName { get; private set; } = "";
+        /// <summary>How many scene loads have happened since the reset.</summary>
+        public static int SceneLoads { get; private set; }
         static string pendingScene;
 
         public static IEnumerable<GameObject> Objects => objects.Where(o => !o.destroyed).ToArray();
@@ -48,7 +50,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects) go.destroyed = true;
             objects.Clear(); invokes.Clear(); coroutines.Clear(); timedDestroys.Clear(); pendingDestroys.Clear();
-            frame = 0; time = 0; fixedSteps = 0; pendingScene = null; SceneName = "";
+            frame = 0; time = 0; fixedSteps = 0; pendingScene = null; SceneName = ""; SceneLoads = 0;
             Application.persistentDataPath = dataPath;
             Application.streamingAssetsPath = streamingAssetsPath;
             Random.rng = new System.Random(seed);
@@ -295,6 +297,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && go.transform.parent == null && !go.persistent) Kill(go);
             SceneName = name;
+            SceneLoads++;
             Output("[scene] " + name);
             Scenes[name]();
         }

@@ -92,6 +92,14 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>() where T : class
+        {
+            var list = new List<T>();
+            foreach (Component c in components)
+                if (c is T t && !c.destroyed) list.Add(t);
+            return list.ToArray();
+        }
+
         public T AddComponent<T>() where T : Component, new()
         {
             T c = new T();

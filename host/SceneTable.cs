@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GohanPanHost
+{
+    /// <summary>
+    /// The scene table: Unity's scenes cannot be had, so each is built here in code with only what
+    /// the scripts look up or bind. Each Inspector field gets a blank object named after it that
+    /// carries what the code reads from it.
+    /// </summary>
+    public static partial class SceneTable
+    {
+        public const string DebugStageSelect = "TestGameSelectScene";
+        static readonly Color Dim = new Color(100f / 255f, 100f / 255f, 100f / 255f, 1f);
+
+        public static void Register()
+        {
+            var s = Engine.Scenes;
+            s.Clear();
+            s["OpeningScene"] = Opening;
+            s["TitleScene"] = Title;
+            s["ModeSelectScene"] = ModeSelect;
+            s["SelectStageScene"] = StageSelect;
+            s[DebugStageSelect] = () => { Kit.Camera(); Kit.Script<TestGameSelectManager>("TestGameSelectManager"); };
+//TODO             s["PanStage01"] = PanStage01;
+//TODO             s["PanStage02"] = PanStage02;
+//TODO             s["PanStage03"] = PanStage03;
+//TODO             s["PanStage04"] = PanStage04;
+//TODO             s["PanStage05"] = PanStage05;
+//TODO             s["GohanStage01"] = GohanStage01;
+//TODO             s["GohanStage02"] = GohanStage02;
+//TODO             s["GohanStage03"] = GohanStage03;
+//TODO             s["GohanStage04"] = GohanStage04;
+//TODO             s["GohanStage05"] = GohanStage05;
+//TODO             s["ResultScene"] = Result;
+//TODO             s["TransformScene"] = Transform;
+//TODO             s["EndingScene"] = Ending;
+//TODO             s["MenuScene"] = Menu;
+        }
+
+        /// <summary>A UI maker: Text for the named fields, an Image for the rest.</summary>
+        static Func<string, GameObject> UiMaker(Transform canvas, params string[] texts)
+        {
+            var t = new HashSet<string>(texts);
+            return name => t.Contains(name) ? Kit.UiText(name, canvas) : Kit.Ui(name, canvas);
+        }
+
+        static void Opening()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            // The page image first, so that its FadeController has started when the manager starts.
+            GameObject img = Kit.Ui("OpeningImg", canvas);
+            Kit.Fill(img.AddComponent<FadeController>(), null);
+            var manager = Kit.Script<OpeningManager>("OpeningManager");
+            manager.OpeningImg = img;
+        }
+
+        static void Title()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            Kit.Fill(Kit.Script<TitleManager>("TitleManager"), UiMaker(canvas));
+        }
+
+        static void ModeSelect()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            Kit.Fill(Kit.Script<ModeSelectManager>("ModeSelectManager"), UiMaker(canvas));
+        }
+
+        static void StageSelect()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            var m = Kit.Script<StageSelectManager>("StageSelectManager");
+            GameObject gohan = Kit.Ui("CanvasGohanStage", canvas, typeof(RectTransform)), pan = Kit.Ui("CanvasPanStage", canvas, typeof(RectTransform));
+            m.CanvasGohanStage = gohan;
+            m.CanvasPanStage = pan;
+            // Each side's canvas holds its buttons, its bonus character and the other side's boss.
+            var onGohan = new HashSet<string> { "Special_Gohan", "Fukidashi_Gohan", "BossImage_Pan" };
+            var onPan = new HashSet<string> { "Special_Pan", "Fukidashi_Pan", "BossImage_Gohan" };
+            Kit.Fill(m, name => Kit.Ui(name, name.StartsWith("gohan_") || onGohan.Contains(name) ? gohan.transform
+                : name.StartsWith("pan_") || onPan.Contains(name) ? pan.transform : canvas),
+                new Dictionary<string, int> { ["pan_stageButtons"] = 5, ["gohan_stageButtons"] = 5 });
+            for (int i = 0; i < 5; i++)
+            {
+                m.gohan_stageButtons[i].transform.localPosition = new Vector3(0, 400 - 200 * i, 0);
+                m.pan_stageButtons[i].transform.localPosition = new Vector3(0, 400 - 200 * i, 0);
+            }
+        }
+    }
+}
