@@ -414,6 +414,9 @@ public class GameManager_P04 : GameManager
     //結果を判定する
     void CheckResult()
     {
+        // The tap's block on input ends here; a shuffle below blocks it again until FinishSuffle.
+        isLoading = false;
+
         if (CheckDobleOpen())
         {
 
@@ -554,10 +557,6 @@ public class GameManager_P04 : GameManager
             }
         }
 
-
-        // This runs right after Shuffle sets isLoading, so the shuffle's block on input is lifted
-        // at once. Only the FinishSuffle delay does not do that.
-        isLoading = false;
 
     }
 

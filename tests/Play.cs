@@ -44,6 +44,37 @@ namespace GohanPan.Tests
             Do("load " + scene);
         }
 
+        /// <summary>Lets the game run in short steps until the condition holds; false if it never does.</summary>
+        public bool Until(Func<bool> condition, double seconds = 10)
+        {
+            for (double t = 0; t < seconds; t += 0.05)
+            {
+                if (condition()) return true;
+                Engine.Run(0.05);
+            }
+            return condition();
+        }
+
+        /// <summary>Opens a stage from the debug stage select, as a tester would.</summary>
+        public void Stage(bool gohan, int stage, bool challenge = false)
+        {
+            MainController.isChallengeMode = challenge;
+            Do("load TestGameSelectScene", (gohan ? "tap GohanStageSelectButton " : "tap PanStageSelectButton ") + stage);
+        }
+
+        /// <summary>The rule screen's start button, then the countdown until play begins.</summary>
+        public void StartPlay()
+        {
+            Do("tap GameStart", "wait 3.1");
+        }
+
+        /// <summary>The screen point of an object, for press and move.</summary>
+        public string At(float x, float y)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+            return p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public string Scene => Engine.SceneName;
         public GameObject Obj(string name) => Game.Find(name);
         public T Get<T>(string name) where T : class => Obj(name).GetComponent<T>();
@@ -55,12 +86,17 @@ namespace GohanPan.Tests
         public int Pref(string key) => PlayerPrefs.GetInt(key, 0);
         public bool Saw(string text) => Lines.Any(l => l.Contains(text));
 
-        public T Field<T>(object target, string name) =>
+        /// <summary>A value the game's code keeps in a private field, such as its score.</summary>
+        public static T Field<T>(object target, string name) =>
             (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+
+        public int Score<T>() where T : MonoBehaviour => Field<int>(Script<T>(), "Score");
 
         public void Dispose()
         {
             Engine.Output = Console.WriteLine;
+            string dump = Environment.GetEnvironmentVariable("GOHANPAN_DUMP");
+            if (dump != null) File.WriteAllLines(dump, Lines);
             if (Directory.Exists(Data)) Directory.Delete(Data, true);
         }
     }
