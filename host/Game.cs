@@ -64,6 +64,7 @@ namespace GohanPanHost
         {
             int loads = Engine.SceneLoads;
             Engine.Step();
+            if (Engine.InputWaiting) Engine.Step();
             for (int i = 0; i < 3 && Engine.SceneLoads != loads; i++)
             {
                 loads = Engine.SceneLoads;
@@ -84,7 +85,7 @@ namespace GohanPanHost
                 case "tap": Tap(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null); break;
                 case "wait": Engine.Run(Num(w[1])); break;
                 case "press": Input.Press(Num(w[1]), Num(w[2])); Settle(); break;
-                case "move": Input.Move(Num(w[1]), Num(w[2])); Settle(); break;
+                case "move": Input.Move(Num(w[1]), Num(w[2])); Settle(); Engine.Print("[pointer] at " + Input.mousePosition); break;
                 case "release": Input.Release(); Settle(); break;
                 case "click": Click(string.Join(" ", w.Skip(1))); break;
                 case "load": SceneManager.LoadScene(w[1]); Settle(); break;

@@ -242,7 +242,9 @@ namespace GohanPanHost
             Kit.Box<BoxCollider2D>(ground, 8f, 5.5f);
             gm.player = Kit.World("player", -1.5f, 0.5f);
             Kit.Body(gm.player, false, RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation);
+            // The body's box turns into a trigger on a hit; the feet keep standing on the ground.
             Kit.Box<BoxCollider2D>(gm.player, 0.6f, 0.8f, false, 0, 0.4f);
+            Kit.Box<CircleCollider2D>(gm.player, 0.25f, 0, false, 0, 0.25f);
             var runner = gm.player.AddComponent<TaracoManager>();
             runner.gameManager = gm.gameObject;
             runner.blockLayer = 1 << BlockLayer;
@@ -250,7 +252,7 @@ namespace GohanPanHost
             // Each block's collider reaches above its centre by more than the landing margin in TaracoManager.
             gm.bill01Prefab = Block("bill01Prefab", "B01", 0.5f, 0.5f);
             gm.bill02Prefab = Block("bill02Prefab", "B02", 0.6f, 1.4f);
-            gm.bill03Prefab = Block("bill03Prefab", "B03", 0.6f, 2.2f);
+            gm.bill03Prefab = Block("bill03Prefab", "B03", 0.6f, 2.0f);
             gm.bill04Prefab = Block("bill04Prefab", "B04", 0.6f, 0.6f);
             gm.gohan01Prefab = Block("gohan01Prefab", "G01", 1.0f, 1.6f);
             gm.gohan02Prefab = Block("gohan02Prefab", "G02", 1.0f, 1.2f);

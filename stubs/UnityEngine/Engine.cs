@@ -43,6 +43,9 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Objects => objects.Where(o => !o.destroyed).ToArray();
 
+        /// <summary>Whether pointer input waits for the next frame with a physics step.</summary>
+        public static bool InputWaiting => Input.Queued > 0;
+
         public static void Print(string line) => Output(line);
 
         /// <summary>Clears the world and the clock, and points the data folder, streaming assets and seed.</summary>
@@ -452,6 +455,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && held;
 
         internal static bool Held => held;
+        internal static int Queued => queued.Count;
 
         public static void Press(float x, float y) => queued.Enqueue((0, new Vector3(x, y, 0)));
         public static void Move(float x, float y) => queued.Enqueue((1, new Vector3(x, y, 0)));

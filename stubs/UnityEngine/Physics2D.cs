@@ -200,11 +200,13 @@ namespace UnityEngine
                 b.transform.position = b.transform.position + (Vector3)(b.velocity * dt);
             }
 
-            // Dynamic bodies stop on solid colliders, lowest first so that stacks settle.
+            // Dynamic bodies stop on solid colliders, lowest first so that stacks settle: a body
+            // gives way only to what lies below it, or to colliders without a dynamic body.
             foreach (Rigidbody2D b in bodies.Where(b => !b.isKinematic).OrderBy(b => b.transform.position.y))
                 foreach (Collider2D own in colliders.Where(c => c.gameObject == b.gameObject && !c.isTrigger))
                     foreach (Collider2D other in colliders)
-                        if (other.gameObject != b.gameObject && !other.isTrigger && Overlap(own, other)) PushOut(b, own, other);
+                        if (other.gameObject != b.gameObject && !other.isTrigger && Overlap(own, other)
+                            && (other.Body == null || other.Body.isKinematic || other.Center.y < own.Center.y)) PushOut(b, own, other);
 
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
