@@ -34,10 +34,10 @@ namespace GohanPanHost
             s["GohanStage03"] = GohanStage03;
             s["GohanStage04"] = GohanStage04;
             s["GohanStage05"] = GohanStage05;
-//TODO             s["ResultScene"] = Result;
-//TODO             s["TransformScene"] = Transform;
-//TODO             s["EndingScene"] = Ending;
-//TODO             s["MenuScene"] = Menu;
+            s["ResultScene"] = Result;
+            s["TransformScene"] = Transform;
+            s["EndingScene"] = Ending;
+            s["MenuScene"] = Menu;
         }
 
         /// <summary>A UI maker: Text for the named fields, an Image for the rest.</summary>

@@ -49,6 +49,7 @@ namespace GohanPan.Tests
             p.Stage(false, 2);
             p.StartPlay();
             var bacon = p.Obj("player");
+            var gm = p.Script<GameManager_P02>();
             int[] points = { 20, 10, 15, 5, 5, 20 };
             int eaten = 0;
             for (int i = 0; i < 400 && !p.Saw("ResultScene"); i++)
@@ -60,9 +61,9 @@ namespace GohanPan.Tests
                 if (bacon.transform.position.y < lane - 0.2f && bacon.GetComponent<Rigidbody2D>().velocity.y < 0) p.Do("tap PushUpButton");
                 var near = Engine.Objects.Where(o => o.tag.StartsWith("Float") && (o.transform.position - bacon.transform.position).magnitude < 0.9f)
                     .Select(o => o.tag).ToList();
-                int before = p.Score<GameManager_P02>();
+                int before = Play.Field<int>(gm, "Score");
                 p.Do("wait 0.05");
-                int delta = p.Score<GameManager_P02>() - before;
+                int delta = Play.Field<int>(gm, "Score") - before;
                 if (delta == 0) continue;
                 eaten++;
                 Assert.Contains(near, t => t == "FloatTaraco" ? delta == System.Math.Max(-50, -before) : t != "Float07" && points[t[6] - '1'] == delta);
@@ -73,7 +74,7 @@ namespace GohanPan.Tests
                 Assert.True(p.Until(() => p.Saw("ResultScene"), 3)); // no more taps: it falls out of the band
                 Assert.True(bacon.transform.position.y < -5);
             }
-            Assert.Equal(p.Score<GameManager_P02>(), MainController.resultScore);
+            Assert.Equal(Play.Field<int>(gm, "Score"), MainController.resultScore);
         }
 
         [Fact]

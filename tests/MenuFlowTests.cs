@@ -90,7 +90,7 @@ namespace GohanPan.Tests
             Assert.Equal("ModeSelectScene", p.Scene);
             p.Do("tap PushMenuSelectButton");
             Assert.Equal(2, MainController.collection_back_type);
-            Assert.True(p.Saw("MenuScene"));
+            Assert.Equal("MenuScene", p.Scene);
             p.Do("load ModeSelectScene", "tap PushBackSelectButton");
             Assert.Equal("TitleScene", p.Scene);
             p.Do("tap SelectMode_Challenge", "tap SelectMode_Gohan");
@@ -112,7 +112,7 @@ namespace GohanPan.Tests
             Assert.False(p.Active("Special_Gohan"));
             p.Do("tap PushStageSelectButton 3");
             Assert.Equal(3, MainController.selectStage);
-            Assert.True(p.Saw("GohanStage03"));
+            Assert.Equal("GohanStage03", p.Scene);
 
             // Challenge progress is kept under its own keys.
             MainController.isChallengeMode = true;
@@ -133,7 +133,7 @@ namespace GohanPan.Tests
             p.With("SelectStageScene", ("CLEAR_P", 5));
             Assert.False(p.Dimmed("BossImage_Gohan"));
             p.Do("tap SelectPan_Boss");
-            Assert.True(p.Saw("TransformScene"));
+            Assert.Equal("TransformScene", p.Scene);
 
             MainController.isChallengeMode = true;
             p.With("SelectStageScene", ("CL_CLEAR_P", 5));
@@ -142,7 +142,7 @@ namespace GohanPan.Tests
             p.Do("tap PushSpecialPan");
             Assert.Equal(1, p.Pref("SPECIAL_P"));
             Assert.Equal(0, MainController.collection_back_type);
-            Assert.True(p.Saw("MenuScene"));
+            Assert.Equal("MenuScene", p.Scene);
         }
 
         [Fact]
@@ -152,11 +152,11 @@ namespace GohanPan.Tests
             p.Do("load TestGameSelectScene", "tap PanStageSelectButton 2");
             Assert.Equal(2, MainController.selectStage);
             Assert.False(MainController.isModeGohan);
-            Assert.True(p.Saw("PanStage02"));
+            Assert.Equal("PanStage02", p.Scene);
             p.Do("load TestGameSelectScene", "tap GohanStageSelectButton 5");
             Assert.Equal(5, MainController.selectStage);
             Assert.True(MainController.isModeGohan);
-            Assert.True(p.Saw("GohanStage05"));
+            Assert.Equal("GohanStage05", p.Scene);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace GohanPan.Tests
             p.StartPlay();
             var gm = p.Script<GameManager_G02>();
             GameObject Falling(string tag) => Engine.Objects.FirstOrDefault(o => o.tag == tag && o.transform.position.y < -2.2f && o.transform.position.y > -2.5f);
-            int Score() => p.Score<GameManager_G02>();
+            int Score() => Play.Field<int>(gm, "Score");
 
             GameObject nori = null;
             Assert.True(p.Until(() => (nori = Falling("Nori")) != null, 12));

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GohanPanHost
+{
+    /// <summary>The result, boss transform, ending and collection screens.</summary>
+    public static partial class SceneTable
+    {
+        /// <summary>Blank objects: Text for the named texts, a SpriteRenderer for the named world objects, else a UI image.</summary>
+        static Func<string, GameObject> ScreenMaker(Transform canvas, string[] texts, params string[] worldNames)
+        {
+            return name => texts.Contains(name) ? Kit.UiText(name, canvas)
+                : worldNames.Contains(name) ? Kit.World(name, 0, 0) : Kit.Ui(name, canvas);
+        }
+
+        static GameObject Child(GameObject parent, string name) => Kit.Ui(name, parent.transform);
+
+        static void Result()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            var m = Kit.Script<ResultManager>("ResultManager");
+            Kit.Fill(m, ScreenMaker(canvas, new[] { "ScoreText", "BestScoreText" }, "BackImage", "GameOverFace", "CL_Image02"));
+        }
+
+        static void Transform()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            var m = Kit.Script<TransformManager>("TransformManager");
+            m.mainCamera = Camera.main;
+            m.CanvasRule = Kit.Ui("CanvasRule", canvas, typeof(RectTransform));
+            m.CanvasTransform = Kit.Ui("CanvasTransform", canvas, typeof(RectTransform));
+            foreach (string rule in new[] { "RuleImg", "RuleFood_Gohan", "RuleFood_Pan", "RuleText" })
+                typeof(TransformManager).GetField(rule).SetValue(m, Child(m.CanvasRule, rule));
+            string[] items = { "ItemA", "ItemB", "ItemC", "ItemD", "ItemE" };
+            for (int i = 0; i < items.Length; i++)
+            {
+                GameObject slot = Child(m.CanvasTransform, items[i]);
+                slot.transform.localPosition = new Vector3(-400 + 200 * i, -750, 0);
+                typeof(TransformManager).GetField(items[i]).SetValue(m, slot);
+            }
+            m.BackImg = Child(m.CanvasTransform, "BackImg");
+            m.CharaImg = Child(m.CanvasTransform, "CharaImg");
+            m.OKButton = Child(m.CanvasTransform, "OKButton");
+            m.OKButton.transform.localPosition = new Vector3(400, -550, 0);
+            // In rice mode items may not be put on the face.
+            m.FaceArea = Kit.Ui("FaceArea", m.CanvasTransform.transform, typeof(RectTransform));
+            m.FaceArea.transform.localPosition = new Vector3(0, 250, 0);
+            ((RectTransform)m.FaceArea.transform).sizeDelta = new Vector2(400, 200);
+            m.CaptureArea = Kit.Ui("CaptureArea", m.CanvasTransform.transform, typeof(RectTransform));
+            m.CaptureArea.transform.localPosition = new Vector3(0, 100, 0);
+            ((RectTransform)m.CaptureArea.transform).sizeDelta = new Vector2(800, 800);
+            m.movePrefab = Engine.Prefab("movePrefab", typeof(RectTransform), typeof(Image), typeof(MovingObject));
+            m.movePrefab.tag = "MoveObj";
+            Kit.Box<BoxCollider2D>(m.movePrefab, 100, 100, true);
+            Kit.Fill(m, ScreenMaker(canvas, new string[0]));
+        }
+
+        static void Ending()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            // The page image first, so that its FadeController has started when the manager starts.
+            GameObject img = Kit.Ui("EndingImg", canvas);
+            var fade = img.AddComponent<FadeController>();
+            fade.isEnding = true;
+            Kit.Fill(fade, null);
+            var m = Kit.Script<EndingManager>("EndingManager");
+            m.EndingImg = img;
+            Kit.Fill(m, ScreenMaker(canvas, new string[0]));
+            m.ResultAnim.SetActive(false); // the stamp shows on the last page
+
+        }
+
+        static void Menu()
+        {
+            Kit.Camera();
+            Transform canvas = Kit.Canvas();
+            var m = Kit.Script<MenuManager>("MenuManager");
+            GameObject ui = Kit.Ui("CanvasUI", canvas, typeof(RectTransform));
+            m.CanvasUI = ui;
+            m.CanvasHint = Kit.Ui("CanvasHint", canvas, typeof(RectTransform));
+            m.HintText = Child(m.CanvasHint, "HintText");
+            m.Tab_Item = Kit.Ui("Tab_Item", ui.transform, typeof(RectTransform));
+            m.Tab_Tyoshoku = Kit.Ui("Tab_Tyoshoku", ui.transform, typeof(RectTransform));
+            m.Tab_Henshin = Kit.Ui("Tab_Henshin", ui.transform, typeof(RectTransform));
+            m.GohanItems = Kit.Ui("GohanItems", m.Tab_Item.transform, typeof(RectTransform));
+            m.PanItems = Kit.Ui("PanItems", m.Tab_Item.transform, typeof(RectTransform));
+            m.KakudaiImg = Child(ui, "KakudaiImg");
+            m.KakudaiImgContents = Child(m.KakudaiImg, "KakudaiImgContents");
+            Kit.Fill(m, name =>
+            {
+                // Items not yet collected are grey in the scene; the menu lights collected ones.
+                if (name.StartsWith("gohan_stageItem") || name.StartsWith("pan_stageItem"))
+                {
+                    GameObject item = Child(name.StartsWith("gohan") ? m.GohanItems : m.PanItems, name);
+                    item.GetComponent<Image>().color = Dim;
+                    return item;
+                }
+                if (name.StartsWith("Tyoshoku_Waku")) return name.Length == 15 ? Child(m.Tab_Tyoshoku, name) : Kit.Ui(name, ui.transform);
+                if (name.StartsWith("Henshin_")) return Child(m.Tab_Henshin, name);
+                return Kit.Ui(name, ui.transform);
+            });
+            // A frame's question mark, hint button and result sit in the frame.
+            foreach (string w in new[] { "01", "02", "03", "04" })
+            {
+                var frame = (GameObject)typeof(MenuManager).GetField("Tyoshoku_Waku" + w).GetValue(m);
+                foreach (string part in new[] { "_Hatena", "_Button", "_Result" })
+                    Kit.Under(frame, (GameObject)typeof(MenuManager).GetField("Tyoshoku_Waku" + w + part).GetValue(m));
+            }
+        }
+    }
+}
