@@ -38,12 +38,23 @@ namespace GohanPanHost
             return p;
         }
 
-        static GameObject Wall(string name, float x, float w = 0.4f, float h = 14f)
+        /// <summary>
+        /// A player that runs left and right at height y between walls at ±wallX: a dynamic body held
+        /// at its height, at the half scale its script flips.
+        /// </summary>
+        static GameObject SideRunner(float y, float w, float h, float wallX)
         {
-            var wall = new GameObject(name);
-            wall.transform.localPosition = new Vector3(x, 0, 0);
-            Kit.Box<BoxCollider2D>(wall, w, h);
-            return wall;
+            GameObject player = Kit.World("player", 0, y);
+            player.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+            Kit.Body(player, false, RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation);
+            Kit.Box<BoxCollider2D>(player, w, h);
+            foreach (float x in new[] { -wallX, wallX })
+            {
+                var wall = new GameObject(x < 0 ? "LeftWall" : "RightWall");
+                wall.transform.localPosition = new Vector3(x, 0, 0);
+                Kit.Box<BoxCollider2D>(wall, 0.4f, 14f);
+            }
+            return player;
         }
 
         // Bread 1: toast and milk timing.
@@ -87,15 +98,10 @@ namespace GohanPanHost
         static void PanStage03()
         {
             var gm = Manager<GameManager_P03>(out Transform canvas);
-            gm.player = Kit.World("player", 0f, -2f);
-            gm.player.transform.localScale = new Vector3(0.5f, 0.5f, 1);
-            Kit.Body(gm.player, false, RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation);
-            Kit.Box<BoxCollider2D>(gm.player, 2.4f, 0.6f);
+            gm.player = SideRunner(-2f, 2.4f, 0.6f, 2.4f);
             var pan = gm.player.AddComponent<PanManager>();
             pan.gameManager = gm.gameObject;
             Kit.Fill(pan, null);
-            Wall("LeftWall", -2.4f);
-            Wall("RightWall", 2.4f);
             gm.eggPrefab = Prefab("eggPrefab", "Egg", typeof(BallMoving));
             gm.applePrefab = Prefab("applePrefab", "Apple", typeof(BallMoving));
             Kit.Box<CircleCollider2D>(gm.eggPrefab, 0.3f, 0, true);
@@ -273,15 +279,10 @@ namespace GohanPanHost
         static void GohanStage05()
         {
             var gm = Manager<GameManager_G05>(out Transform canvas);
-            gm.player = Kit.World("player", 0, -2.5f);
-            gm.player.transform.localScale = new Vector3(0.5f, 0.5f, 1);
-            Kit.Body(gm.player, false, RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation);
-            Kit.Box<BoxCollider2D>(gm.player, 2f, 1.2f);
+            gm.player = SideRunner(-2.5f, 2f, 1.2f, 3.3f);
             var miso = gm.player.AddComponent<MisoshiruManager>();
             miso.gameManager = gm.gameObject;
             Kit.Fill(miso, null);
-            Wall("LeftWall", -3.3f);
-            Wall("RightWall", 3.3f);
             gm.ochaPrefab = Riser("ochaPrefab", "Ocha");
             gm.okazu01Prefab = Riser("okazu01Prefab", "Okazu");
             gm.okazu02Prefab = Riser("okazu02Prefab", "Okazu");

@@ -85,12 +85,7 @@ namespace GohanPan.Tests
             p.StartPlay();
             var gm = p.Script<GameManager_P03>();
             var pan = p.Obj("player");
-            void Align(float x)
-            {
-                p.Do(pan.transform.position.x < x ? "tap PushRightButton" : "tap PushLeftButton");
-                p.Until(() => System.Math.Abs(pan.transform.position.x - x) < 0.1f, 1.2);
-                p.Do("tap ReleaseMoveButton");
-            }
+            void Align(float x) => p.RunTo(pan, x, 1.2);
             BallMoving NextBall() => Engine.Objects.Select(o => o.GetComponent<BallMoving>()).FirstOrDefault(b => b != null && b.transform.position.y < -5);
 
             int eggs = 0, apples = 0, missed = 0;

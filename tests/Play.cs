@@ -68,7 +68,15 @@ namespace GohanPan.Tests
             Do("tap GameStart", "wait 3.1");
         }
 
-        /// <summary>The screen point of an object, for press and move.</summary>
+        /// <summary>Runs a left-right player to x with its own buttons, and stops it there.</summary>
+        public void RunTo(GameObject player, float x, double seconds)
+        {
+            Do(player.transform.position.x < x ? "tap PushRightButton" : "tap PushLeftButton");
+            Until(() => Math.Abs(player.transform.position.x - x) < 0.1f, seconds);
+            Do("tap ReleaseMoveButton");
+        }
+
+        /// <summary>The screen point of a world point, for press and move.</summary>
         public string At(float x, float y)
         {
             Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));

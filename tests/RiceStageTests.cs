@@ -187,12 +187,7 @@ namespace GohanPan.Tests
             p.StartPlay();
             var gm = p.Script<GameManager_G05>();
             GameObject player = p.Obj("player");
-            void Go(float x)
-            {
-                p.Do(player.transform.position.x < x ? "tap PushRightButton" : "tap PushLeftButton");
-                p.Until(() => System.Math.Abs(player.transform.position.x - x) < 0.1f, 2.5);
-                p.Do("tap ReleaseMoveButton");
-            }
+            void Go(float x) => p.RunTo(player, x, 2.5);
             GameObject Rising(string tag) => Engine.Objects.Where(o => o.tag == tag && o.transform.position.y < -4.5f).OrderBy(o => o.transform.position.y).FirstOrDefault();
 
             for (int tea = 1; tea <= 2; tea++)
