@@ -177,7 +177,7 @@ namespace GohanPanHost
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             Text text = go.GetComponent<Text>();
             Sprite sprite = img?.sprite ?? sr?.sprite;
-            if (sprite != null) s += " sprite=" + sprite.name;
+            if (sprite != null) s += " sprite=" + (sprite.name != "" || sprite.texture == null ? sprite.name : "picture " + sprite.texture.width + "x" + sprite.texture.height);
             if (text != null) s += " text=\"" + text.text + "\"";
             Color? c = img?.color ?? sr?.color;
             if (c.HasValue && (c.Value.r != 1 || c.Value.g != 1 || c.Value.b != 1 || c.Value.a != 1)) s += " colour=" + c.Value;

@@ -21,6 +21,9 @@ namespace GohanPan.Tests
             p.Do("tap ToasterTap");
             Assert.Equal("ResultOK", p.SpriteOf("Toaster_Result"));
             Assert.Equal(1, p.Score<GameManager_P01>());
+            p.Do("tap ToasterTap"); // idle until the next slice: ignored
+            Assert.Equal(1, p.Score<GameManager_P01>());
+            Assert.Equal(5, gm.Hp);
 
             // The marker's height tells the wanted level: milk sprite Milk_0(n+1) is level n.
             float[] marks = { -628, -547, -458, -367, -293 };
