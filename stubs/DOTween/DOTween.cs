@@ -8,8 +8,8 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum Ease { Unset, Linear, OutQuad }
+    public enum PathMode { Full3D }
+    public enum Ease { Linear, OutQuad }
 
     public delegate void TweenCallback();
 

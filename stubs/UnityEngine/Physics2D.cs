@@ -15,7 +15,6 @@ namespace UnityEngine
         FreezePositionY = 2,
         FreezeRotation = 4,
         FreezePosition = 3,
-        FreezeAll = 7,
     }
 
     public class Rigidbody2D : Component
@@ -98,7 +97,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int v) => new LayerMask { mask = v };
     }
