@@ -162,6 +162,7 @@ namespace GohanPan.Tests
             using var p = new Play();
             var picture = new Texture2D(640, 480);
             Directory.CreateDirectory(p.Data);
+            File.WriteAllBytes(Path.Combine(p.Data, "customize_p_1.png"), new Texture2D(8, 8).EncodeToPNG());
             File.WriteAllBytes(Path.Combine(p.Data, "customize_p_2.png"), picture.EncodeToPNG());
             MainController.isModeGohan = false;
             MainController.ending_type = 1;
