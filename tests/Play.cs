@@ -105,10 +105,10 @@ namespace GohanPan.Tests
             Engine.Output = Console.WriteLine;
             string dump = Environment.GetEnvironmentVariable("GOHANPAN_DUMP");
             if (dump != null) File.WriteAllLines(dump, Lines);
+            if (Directory.Exists(Data)) Directory.Delete(Data, true);
             // An exception in the game's code is a fault even where the play went on, as it does in Unity.
             string thrown = Lines.FirstOrDefault(l => l.StartsWith("[exception]"));
             if (thrown != null) throw new Exception(thrown);
-            if (Directory.Exists(Data)) Directory.Delete(Data, true);
         }
     }
 }
