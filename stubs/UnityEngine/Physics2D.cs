@@ -204,7 +204,7 @@ namespace UnityEngine
                 foreach (Collider2D own in colliders.Where(c => c.gameObject == b.gameObject && !c.isTrigger))
                     foreach (Collider2D other in colliders)
                         if (other.gameObject != b.gameObject && !other.isTrigger && Overlap(own, other)
-                            && (other.Body == null || other.Body.isKinematic || other.Center.y < own.Center.y)) PushOut(b, own, other);
+                            && (other.Body == null || other.Body.isKinematic || other.Center.y <= own.Center.y)) PushOut(b, own, other);
 
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
