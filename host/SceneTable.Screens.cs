@@ -9,13 +9,6 @@ namespace GohanPanHost
     /// <summary>The result, boss transform, ending and collection screens.</summary>
     public static partial class SceneTable
     {
-        /// <summary>Blank objects: Text for the named texts, a SpriteRenderer for the named world objects, else a UI image.</summary>
-        static Func<string, GameObject> ScreenMaker(Transform canvas, string[] texts, params string[] worldNames)
-        {
-            return name => texts.Contains(name) ? Kit.UiText(name, canvas)
-                : worldNames.Contains(name) ? Kit.World(name, 0, 0) : Kit.Ui(name, canvas);
-        }
-
         static GameObject Child(GameObject parent, string name) => Kit.Ui(name, parent.transform);
 
         static void Result()
@@ -23,7 +16,7 @@ namespace GohanPanHost
             Kit.Camera();
             Transform canvas = Kit.Canvas();
             var m = Kit.Script<ResultManager>("ResultManager");
-            Kit.Fill(m, ScreenMaker(canvas, new[] { "ScoreText", "BestScoreText" }, "BackImage", "GameOverFace", "CL_Image02"));
+            Kit.Fill(m, Maker(canvas, new[] { "ScoreText", "BestScoreText" }, null, "BackImage", "GameOverFace", "CL_Image02"));
         }
 
         static void Transform()
@@ -57,7 +50,7 @@ namespace GohanPanHost
             m.movePrefab = Engine.Prefab("movePrefab", typeof(RectTransform), typeof(Image), typeof(MovingObject));
             m.movePrefab.tag = "MoveObj";
             Kit.Box<BoxCollider2D>(m.movePrefab, 100, 100, true);
-            Kit.Fill(m, ScreenMaker(canvas, new string[0]));
+            Kit.Fill(m, Maker(canvas, new string[0]));
         }
 
         static void Ending()
@@ -71,7 +64,7 @@ namespace GohanPanHost
             Kit.Fill(fade, null);
             var m = Kit.Script<EndingManager>("EndingManager");
             m.EndingImg = img;
-            Kit.Fill(m, ScreenMaker(canvas, new string[0]));
+            Kit.Fill(m, Maker(canvas, new string[0]));
             m.ResultAnim.SetActive(false); // the stamp shows on the last page
 
         }

@@ -10,16 +10,7 @@ namespace GohanPanHost
     {
         const int BlockLayer = 8;
 
-        /// <summary>
-        /// Blank objects for a stage manager: the score and timer as Text, the named world objects
-        /// with a SpriteRenderer under the game group, the rest as UI images.
-        /// </summary>
-        static Func<string, GameObject> StageMaker(Transform canvas, Transform world, params string[] worldNames)
-        {
-            var w = new HashSet<string>(worldNames);
-            return name => name == "ScoreText" || name == "TimerText" ? Kit.UiText(name, canvas)
-                : w.Contains(name) ? Kit.World(name, 0, 0, world) : Kit.Ui(name, canvas);
-        }
+        static readonly string[] StageTexts = { "ScoreText", "TimerText" };
 
         static T Manager<T>(out Transform canvas) where T : GameManager, new()
         {
@@ -62,7 +53,7 @@ namespace GohanPanHost
         {
             var gm = Manager<GameManager_P01>(out Transform canvas);
             gm.CanvasGame = Kit.Group("CanvasGame");
-            Kit.Fill(gm, StageMaker(canvas, gm.CanvasGame.transform, "Pan", "Milk", "Toaster", "Toaster_Result", "Milk_Result", "Toaster_Obj"));
+            Kit.Fill(gm, Maker(canvas, StageTexts, gm.CanvasGame.transform, "Pan", "Milk", "Toaster", "Toaster_Result", "Milk_Result", "Toaster_Obj"));
         }
 
         // Bread 2: the bacon floats under gravity between floats drifting left in five lanes.
@@ -84,7 +75,7 @@ namespace GohanPanHost
             gm.float07Prefab = FloatPrefab("float07Prefab", "Float07");
             gm.floatTaracoPrefab = FloatPrefab("floatTaracoPrefab", "FloatTaraco");
             gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject FloatPrefab(string name, string tag)
@@ -107,7 +98,7 @@ namespace GohanPanHost
             Kit.Box<CircleCollider2D>(gm.eggPrefab, 0.3f, 0, true);
             Kit.Box<CircleCollider2D>(gm.applePrefab, 0.3f, 0, true);
             gm.CanvasGame = Kit.Group("CanvasGame");
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         // Bread 4: twenty cards wander in their box (x ±1.7, y ±3); a tap turns one over.
@@ -127,7 +118,7 @@ namespace GohanPanHost
                 card.GetComponent<SpriteRenderer>().sprite = moving.card_ura;
                 gm.cards[i] = card;
             }
-            Kit.Fill(gm, StageMaker(canvas, game, "Maru01", "Maru02"));
+            Kit.Fill(gm, Maker(canvas, StageTexts, game, "Maru01", "Maru02"));
         }
 
         // Bread 5: kernels in the bowl (x ±2.3, y −1.92..0.69), the spoon at y −1.2, the finger's trigger.
@@ -156,7 +147,7 @@ namespace GohanPanHost
             gm.Spoon.GetComponent<SpriteRenderer>().sortingOrder = 1;
             gm.FrancePan = Kit.World("FrancePan", 0, 0);
             gm.FrancePan.SetActive(false);
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         // Rice 1: pieces are dropped onto the base at y −3; the camera trigger sits above the stack.
@@ -177,7 +168,7 @@ namespace GohanPanHost
             };
             gm.CopyObjPrefab = Engine.Prefab("CopyObj", typeof(CopyObj));
             gm.CopyObjPrefab.tag = "CopyObj";
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Piece(string name, float w, float h, bool round)
@@ -200,7 +191,7 @@ namespace GohanPanHost
             gm.noriPrefab = Faller("noriPrefab", "Nori", typeof(NoriMoving));
             gm.comePrefab = Faller("comePrefab", "Come", typeof(ComeMoving));
             gm.bombPrefab = Faller("bombPrefab", "Bomb", typeof(BombMoving));
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Punch(GameManager_G02 gm, string name, float w, float h)
@@ -235,8 +226,8 @@ namespace GohanPanHost
             gm.obj01.tag = "Obj";
             ((RectTransform)gm.obj01.transform).sizeDelta = new Vector2(200, 200);
             Kit.Box<BoxCollider2D>(gm.obj01, 200f, 200f, true);
-            Kit.Fill(gm, name => name.StartsWith("Face") ? Kit.Ui(name, gm.obj01.transform)
-                : StageMaker(canvas, null, "Base", "Hantei")(name));
+            Func<string, GameObject> make = Maker(canvas, StageTexts, null, "Base", "Hantei");
+            Kit.Fill(gm, name => name.StartsWith("Face") ? Kit.Ui(name, gm.obj01.transform) : make(name));
         }
 
         // Rice 4: the runner stands on the ground block (layer 8, top at y 0.5); blocks pass at y 1.2.
@@ -264,7 +255,7 @@ namespace GohanPanHost
             gm.gohan02Prefab = Block("gohan02Prefab", "G02", 1.0f, 1.2f);
             gm.gohan03Prefab = Block("gohan03Prefab", "G03", 1.0f, 0.8f);
             gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Block(string name, string tag, float w, float h)
@@ -293,7 +284,7 @@ namespace GohanPanHost
             gm.okazu07Prefab = Riser("okazu07Prefab", "Okazu");
             gm.CanvasGame = Kit.Group("CanvasGame");
             gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, StageMaker(canvas, null));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Riser(string name, string tag)

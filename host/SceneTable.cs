@@ -40,11 +40,15 @@ namespace GohanPanHost
             s["MenuScene"] = Menu;
         }
 
-        /// <summary>A UI maker: Text for the named fields, an Image for the rest.</summary>
-        static Func<string, GameObject> UiMaker(Transform canvas, params string[] texts)
+        /// <summary>
+        /// Blank objects for a screen's fields: Text for the named texts, a SpriteRenderer for the
+        /// named world objects (under world), a UI image on the canvas for the rest.
+        /// </summary>
+        static Func<string, GameObject> Maker(Transform canvas, string[] texts, Transform world = null, params string[] worldNames)
         {
             var t = new HashSet<string>(texts);
-            return name => t.Contains(name) ? Kit.UiText(name, canvas) : Kit.Ui(name, canvas);
+            var w = new HashSet<string>(worldNames);
+            return name => t.Contains(name) ? Kit.UiText(name, canvas) : w.Contains(name) ? Kit.World(name, 0, 0, world) : Kit.Ui(name, canvas);
         }
 
         static void Opening()
@@ -62,14 +66,14 @@ namespace GohanPanHost
         {
             Kit.Camera();
             Transform canvas = Kit.Canvas();
-            Kit.Fill(Kit.Script<TitleManager>("TitleManager"), UiMaker(canvas));
+            Kit.Fill(Kit.Script<TitleManager>("TitleManager"), Maker(canvas, new string[0]));
         }
 
         static void ModeSelect()
         {
             Kit.Camera();
             Transform canvas = Kit.Canvas();
-            Kit.Fill(Kit.Script<ModeSelectManager>("ModeSelectManager"), UiMaker(canvas));
+            Kit.Fill(Kit.Script<ModeSelectManager>("ModeSelectManager"), Maker(canvas, new string[0]));
         }
 
         static void StageSelect()
