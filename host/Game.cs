@@ -83,7 +83,7 @@ namespace GohanPanHost
                 case "scene": PrintScene(); break;
                 case "show": Show(string.Join(" ", w.Skip(1))); break;
                 case "tap": Tap(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null); break;
-                case "wait": Engine.Run(Num(w[1])); break;
+                case "wait": Wait(Num(w[1])); break;
                 case "press": Input.Press(Num(w[1]), Num(w[2])); Settle(); break;
                 case "move": Input.Move(Num(w[1]), Num(w[2])); Settle(); Engine.Print("[pointer] at " + Input.mousePosition); break;
                 case "release": Input.Release(); Settle(); break;
@@ -94,6 +94,15 @@ namespace GohanPanHost
                 default: Engine.Print("unknown command: " + w[0] + " (scene, show, tap, wait, press, move, release, click, load, ad, prefs, quit)"); break;
             }
             return true;
+        }
+
+        /// <summary>Runs that long; its last frame settles, so a scene loaded in it has started.</summary>
+        static void Wait(float seconds)
+        {
+            int frames = (int)Math.Round(seconds * Engine.FramesPerSecond);
+            if (frames == 0) return;
+            Engine.Run((frames - 1) / (double)Engine.FramesPerSecond);
+            Settle();
         }
 
         static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -48,16 +48,8 @@ namespace GohanPanHost
             return player;
         }
 
-        // Bread 1: toast and milk timing.
+        // Bread 1: the bacon floats under gravity between floats drifting left in five lanes.
         static void PanStage01()
-        {
-            var gm = Manager<GameManager_P01>(out Transform canvas);
-            gm.CanvasGame = Kit.Group("CanvasGame");
-            Kit.Fill(gm, Maker(canvas, StageTexts, gm.CanvasGame.transform, "Pan", "Milk", "Toaster", "Toaster_Result", "Milk_Result", "Toaster_Obj"));
-        }
-
-        // Bread 2: the bacon floats under gravity between floats drifting left in five lanes.
-        static void PanStage02()
         {
             var gm = Manager<GameManager_P02>(out Transform canvas);
             gm.player = Kit.World("player", -1.5f, 0f);
@@ -85,44 +77,8 @@ namespace GohanPanHost
             return p;
         }
 
-        // Bread 3: the frying pan runs between two walls; eggs and apples rise in five columns.
-        static void PanStage03()
-        {
-            var gm = Manager<GameManager_P03>(out Transform canvas);
-            gm.player = SideRunner(-2f, 2.4f, 0.6f, 2.4f);
-            var pan = gm.player.AddComponent<PanManager>();
-            pan.gameManager = gm.gameObject;
-            Kit.Fill(pan, null);
-            gm.eggPrefab = Prefab("eggPrefab", "Egg", typeof(BallMoving));
-            gm.applePrefab = Prefab("applePrefab", "Apple", typeof(BallMoving));
-            Kit.Box<CircleCollider2D>(gm.eggPrefab, 0.3f, 0, true);
-            Kit.Box<CircleCollider2D>(gm.applePrefab, 0.3f, 0, true);
-            gm.CanvasGame = Kit.Group("CanvasGame");
-            Kit.Fill(gm, Maker(canvas, StageTexts));
-        }
-
-        // Bread 4: twenty cards wander in their box (x ±1.7, y ±3); a tap turns one over.
-        static void PanStage04()
-        {
-            var gm = Manager<GameManager_P04>(out Transform canvas);
-            gm.CanvasGame = Kit.Group("CanvasGame");
-            Transform game = gm.CanvasGame.transform;
-            gm.cards = new GameObject[20];
-            for (int i = 0; i < 20; i++)
-            {
-                GameObject card = Kit.World("card" + (i + 1).ToString("00"), -1.2f + 0.8f * (i % 4), 2.4f - 1.2f * (i / 4), game);
-                card.tag = "Card";
-                Kit.Box<BoxCollider2D>(card, 0.7f, 0.9f);
-                var moving = card.AddComponent<CardMoving>();
-                Kit.Fill(moving, null);
-                card.GetComponent<SpriteRenderer>().sprite = moving.card_ura;
-                gm.cards[i] = card;
-            }
-            Kit.Fill(gm, Maker(canvas, StageTexts, game, "Maru01", "Maru02"));
-        }
-
-        // Bread 5: kernels in the bowl (x ±2.3, y −1.92..0.69), the spoon at y −1.2, the finger's trigger.
-        static void PanStage05()
+        // Bread 2: kernels in the bowl (x ±2.3, y −1.92..0.69), the spoon at y −1.2, the finger's trigger.
+        static void PanStage02()
         {
             var gm = Manager<GameManager_P05>(out Transform canvas);
             gm.Finger = Kit.World("Finger", 0, 3f);
@@ -150,33 +106,75 @@ namespace GohanPanHost
             Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
-        // Rice 1: pieces are dropped onto the base at y −3; the camera trigger sits above the stack.
-        static void GohanStage01()
+        // Bread 3: the frying pan runs between two walls; eggs and apples rise in five columns.
+        static void PanStage03()
         {
-            var gm = Manager<GameManager_G01>(out Transform canvas);
-            gm.mainCamera = Camera.main;
-            gm.baseObj = Kit.World("baseObj", 0, -3f);
-            Kit.Box<BoxCollider2D>(gm.baseObj, 3f, 0.5f);
-            gm.cameraController = Kit.World("cameraController", 0, 3f);
-            gm.cameraController.transform.localScale = new Vector3(6, 2, 1);
-            Kit.Box<BoxCollider2D>(gm.cameraController, 1, 1, true);
-            gm.cameraController.AddComponent<CameraController>();
-            gm.objects = new[]
-            {
-                Piece("Onigiri", 1.0f, 0.6f, false), Piece("Umeboshi", 0.35f, 0, true),
-                Piece("Takuan", 1.2f, 0.3f, false), Piece("Sake", 0.8f, 0.5f, false),
-            };
-            gm.CopyObjPrefab = Engine.Prefab("CopyObj", typeof(CopyObj));
-            gm.CopyObjPrefab.tag = "CopyObj";
+            var gm = Manager<GameManager_P03>(out Transform canvas);
+            gm.player = SideRunner(-2f, 2.4f, 0.6f, 2.4f);
+            var pan = gm.player.AddComponent<PanManager>();
+            pan.gameManager = gm.gameObject;
+            Kit.Fill(pan, null);
+            gm.eggPrefab = Prefab("eggPrefab", "Egg", typeof(BallMoving));
+            gm.applePrefab = Prefab("applePrefab", "Apple", typeof(BallMoving));
+            Kit.Box<CircleCollider2D>(gm.eggPrefab, 0.3f, 0, true);
+            Kit.Box<CircleCollider2D>(gm.applePrefab, 0.3f, 0, true);
+            gm.CanvasGame = Kit.Group("CanvasGame");
             Kit.Fill(gm, Maker(canvas, StageTexts));
         }
 
-        static GameObject Piece(string name, float w, float h, bool round)
+        // Bread 4: toast and milk timing.
+        static void PanStage04()
         {
-            GameObject p = Prefab(name, "Untagged", typeof(Rigidbody2D));
-            if (round) Kit.Box<CircleCollider2D>(p, w, 0);
-            else Kit.Box<BoxCollider2D>(p, w, h);
-            p.AddComponent<BalanceObject>();
+            var gm = Manager<GameManager_P01>(out Transform canvas);
+            gm.CanvasGame = Kit.Group("CanvasGame");
+            Kit.Fill(gm, Maker(canvas, StageTexts, gm.CanvasGame.transform, "Pan", "Milk", "Toaster", "Toaster_Result", "Milk_Result", "Toaster_Obj"));
+        }
+
+        // Bread 5: twenty cards wander in their box (x ±1.7, y ±3); a tap turns one over.
+        static void PanStage05()
+        {
+            var gm = Manager<GameManager_P04>(out Transform canvas);
+            gm.CanvasGame = Kit.Group("CanvasGame");
+            Transform game = gm.CanvasGame.transform;
+            gm.cards = new GameObject[20];
+            for (int i = 0; i < 20; i++)
+            {
+                GameObject card = Kit.World("card" + (i + 1).ToString("00"), -1.2f + 0.8f * (i % 4), 2.4f - 1.2f * (i / 4), game);
+                card.tag = "Card";
+                Kit.Box<BoxCollider2D>(card, 0.7f, 0.9f);
+                var moving = card.AddComponent<CardMoving>();
+                Kit.Fill(moving, null);
+                card.GetComponent<SpriteRenderer>().sprite = moving.card_ura;
+                gm.cards[i] = card;
+            }
+            Kit.Fill(gm, Maker(canvas, StageTexts, game, "Maru01", "Maru02"));
+        }
+
+        // Rice 1: the miso soup runs between two walls; tea and side dishes rise in five lanes.
+        static void GohanStage01()
+        {
+            var gm = Manager<GameManager_G05>(out Transform canvas);
+            gm.player = SideRunner(-2.5f, 2f, 1.2f, 3.3f);
+            var miso = gm.player.AddComponent<MisoshiruManager>();
+            miso.gameManager = gm.gameObject;
+            Kit.Fill(miso, null);
+            gm.ochaPrefab = Riser("ochaPrefab", "Ocha");
+            gm.okazu01Prefab = Riser("okazu01Prefab", "Okazu");
+            gm.okazu02Prefab = Riser("okazu02Prefab", "Okazu");
+            gm.okazu03Prefab = Riser("okazu03Prefab", "Okazu");
+            gm.okazu04Prefab = Riser("okazu04Prefab", "Okazu");
+            gm.okazu05Prefab = Riser("okazu05Prefab", "Okazu");
+            gm.okazu06Prefab = Riser("okazu06Prefab", "Okazu");
+            gm.okazu07Prefab = Riser("okazu07Prefab", "Okazu");
+            gm.CanvasGame = Kit.Group("CanvasGame");
+            gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
+            Kit.Fill(gm, Maker(canvas, StageTexts));
+        }
+
+        static GameObject Riser(string name, string tag)
+        {
+            GameObject p = Prefab(name, tag, typeof(OkazuMoving));
+            Kit.Box<CircleCollider2D>(p, 0.3f, 0, true);
             return p;
         }
 
@@ -210,24 +208,34 @@ namespace GohanPanHost
             return p;
         }
 
-        // Rice 3: the vegetable waits at (0, −2.5) on the canvas; the target sits at its pixel spots.
+        // Rice 3: pieces are dropped onto the base at y −3; the camera trigger sits above the stack.
         static void GohanStage03()
         {
-            var gm = Manager<GameManager_G03>(out Transform canvas);
-            gm.ball = Kit.Ui("ball", canvas);
-            ((RectTransform)gm.ball.transform).sizeDelta = new Vector2(272, 120);
-            Kit.Body(gm.ball, true);
-            Kit.Box<BoxCollider2D>(gm.ball, 250f, 120f);
-            var pull = gm.ball.AddComponent<PullObjectManager>();
-            pull.gameManager = gm.gameObject;
-            pull.Arrow = Kit.Ui("Arrow", canvas);
-            Kit.Fill(pull, null);
-            gm.obj01 = Kit.Ui("obj01", canvas);
-            gm.obj01.tag = "Obj";
-            ((RectTransform)gm.obj01.transform).sizeDelta = new Vector2(200, 200);
-            Kit.Box<BoxCollider2D>(gm.obj01, 200f, 200f, true);
-            Func<string, GameObject> make = Maker(canvas, StageTexts, null, "Base", "Hantei");
-            Kit.Fill(gm, name => name.StartsWith("Face") ? Kit.Ui(name, gm.obj01.transform) : make(name));
+            var gm = Manager<GameManager_G01>(out Transform canvas);
+            gm.mainCamera = Camera.main;
+            gm.baseObj = Kit.World("baseObj", 0, -3f);
+            Kit.Box<BoxCollider2D>(gm.baseObj, 3f, 0.5f);
+            gm.cameraController = Kit.World("cameraController", 0, 3f);
+            gm.cameraController.transform.localScale = new Vector3(6, 2, 1);
+            Kit.Box<BoxCollider2D>(gm.cameraController, 1, 1, true);
+            gm.cameraController.AddComponent<CameraController>();
+            gm.objects = new[]
+            {
+                Piece("Onigiri", 1.0f, 0.6f, false), Piece("Umeboshi", 0.35f, 0, true),
+                Piece("Takuan", 1.2f, 0.3f, false), Piece("Sake", 0.8f, 0.5f, false),
+            };
+            gm.CopyObjPrefab = Engine.Prefab("CopyObj", typeof(CopyObj));
+            gm.CopyObjPrefab.tag = "CopyObj";
+            Kit.Fill(gm, Maker(canvas, StageTexts));
+        }
+
+        static GameObject Piece(string name, float w, float h, bool round)
+        {
+            GameObject p = Prefab(name, "Untagged", typeof(Rigidbody2D));
+            if (round) Kit.Box<CircleCollider2D>(p, w, 0);
+            else Kit.Box<BoxCollider2D>(p, w, h);
+            p.AddComponent<BalanceObject>();
+            return p;
         }
 
         // Rice 4: the runner stands on the ground block (layer 8, top at y 0.5); blocks pass at y 1.2.
@@ -266,32 +274,24 @@ namespace GohanPanHost
             return p;
         }
 
-        // Rice 5: the miso soup runs between two walls; tea and side dishes rise in five lanes.
+        // Rice 5: the vegetable waits at (0, −2.5) on the canvas; the target sits at its pixel spots.
         static void GohanStage05()
         {
-            var gm = Manager<GameManager_G05>(out Transform canvas);
-            gm.player = SideRunner(-2.5f, 2f, 1.2f, 3.3f);
-            var miso = gm.player.AddComponent<MisoshiruManager>();
-            miso.gameManager = gm.gameObject;
-            Kit.Fill(miso, null);
-            gm.ochaPrefab = Riser("ochaPrefab", "Ocha");
-            gm.okazu01Prefab = Riser("okazu01Prefab", "Okazu");
-            gm.okazu02Prefab = Riser("okazu02Prefab", "Okazu");
-            gm.okazu03Prefab = Riser("okazu03Prefab", "Okazu");
-            gm.okazu04Prefab = Riser("okazu04Prefab", "Okazu");
-            gm.okazu05Prefab = Riser("okazu05Prefab", "Okazu");
-            gm.okazu06Prefab = Riser("okazu06Prefab", "Okazu");
-            gm.okazu07Prefab = Riser("okazu07Prefab", "Okazu");
-            gm.CanvasGame = Kit.Group("CanvasGame");
-            gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, Maker(canvas, StageTexts));
-        }
-
-        static GameObject Riser(string name, string tag)
-        {
-            GameObject p = Prefab(name, tag, typeof(OkazuMoving));
-            Kit.Box<CircleCollider2D>(p, 0.3f, 0, true);
-            return p;
+            var gm = Manager<GameManager_G03>(out Transform canvas);
+            gm.ball = Kit.Ui("ball", canvas);
+            ((RectTransform)gm.ball.transform).sizeDelta = new Vector2(272, 120);
+            Kit.Body(gm.ball, true);
+            Kit.Box<BoxCollider2D>(gm.ball, 250f, 120f);
+            var pull = gm.ball.AddComponent<PullObjectManager>();
+            pull.gameManager = gm.gameObject;
+            pull.Arrow = Kit.Ui("Arrow", canvas);
+            Kit.Fill(pull, null);
+            gm.obj01 = Kit.Ui("obj01", canvas);
+            gm.obj01.tag = "Obj";
+            ((RectTransform)gm.obj01.transform).sizeDelta = new Vector2(200, 200);
+            Kit.Box<BoxCollider2D>(gm.obj01, 200f, 200f, true);
+            Func<string, GameObject> make = Maker(canvas, StageTexts, null, "Base", "Hantei");
+            Kit.Fill(gm, name => name.StartsWith("Face") ? Kit.Ui(name, gm.obj01.transform) : make(name));
         }
     }
 }

@@ -8,48 +8,10 @@ namespace GohanPan.Tests
     public class BreadStageTests
     {
         [Fact]
-        public void Bread1ScoresToastAtStageThreeAndMilkAtTheMarker()
-        {
-            using var p = new Play(3);
-            p.Stage(false, 1);
-            Assert.True(p.Active("CanvasRule"));
-            p.StartPlay();
-            var gm = p.Script<GameManager_P01>();
-            Assert.Equal(5, gm.Hp);
-
-            Assert.True(p.Until(() => p.SpriteOf("Toaster") == "Toaster_03"));
-            p.Do("tap ToasterTap");
-            Assert.Equal("ResultOK", p.SpriteOf("Toaster_Result"));
-            Assert.Equal(1, p.Score<GameManager_P01>());
-            p.Do("tap ToasterTap"); // idle until the next slice: ignored
-            Assert.Equal(1, p.Score<GameManager_P01>());
-            Assert.Equal(5, gm.Hp);
-
-            // The marker's height tells the wanted level: milk sprite Milk_0(n+1) is level n.
-            float[] marks = { -628, -547, -458, -367, -293 };
-            int level = System.Array.IndexOf(marks, p.Obj("Milk_Sen").transform.localPosition.y) + 1;
-            Assert.True(p.Until(() => p.SpriteOf("Milk") == "Milk_0" + (level + 1)));
-            p.Do("tap MilkTap");
-            Assert.Equal("ResultOK", p.SpriteOf("Milk_Result"));
-            Assert.Equal(2, p.Score<GameManager_P01>());
-
-            Assert.True(p.Until(() => p.SpriteOf("Toaster") == "Toaster_01" && p.Active("Toaster")));
-            p.Do("tap ToasterTap");
-            Assert.Equal("ResultNG", p.SpriteOf("Toaster_Result"));
-            Assert.Equal(4, gm.Hp);
-            Assert.False(p.Active("Life05"));
-
-            // Left alone, each running-out is a miss; the last life ends the stage early.
-            Assert.True(p.Until(() => p.Saw("ResultScene"), 40));
-            Assert.True(gm.Hp <= 0);
-            Assert.Equal(2, MainController.resultScore);
-        }
-
-        [Fact]
-        public void Bread2FloatsScoreByTagAndLeavingTheBandEndsIt()
+        public void Bread1FloatsScoreByTagAndLeavingTheBandEndsIt()
         {
             using var p = new Play(5);
-            p.Stage(false, 2);
+            p.Stage(false, 1);
             p.StartPlay();
             var bacon = p.Obj("player");
             var gm = p.Script<GameManager_P02>();
@@ -78,6 +40,40 @@ namespace GohanPan.Tests
                 Assert.True(bacon.transform.position.y < -5);
             }
             Assert.Equal(Play.Field<int>(gm, "Score"), MainController.resultScore);
+        }
+
+        [Fact]
+        public void Bread2ScoopsTheKernelsCarriedOntoTheSpoon()
+        {
+            using var p = new Play(6);
+            p.Stage(false, 2);
+            Assert.True(p.Active("CanvasRule"));
+            p.StartPlay();
+            var gm = p.Script<GameManager_P05>();
+            for (int scoop = 1; scoop <= 3; scoop++)
+            {
+                Vector3 c0 = gm.corns.First(c => c.GetComponent<CircleCollider2D>().enabled && c.transform.position.y > 0).transform.position;
+                p.Do("press " + p.At(c0.x, c0.y), "tap TouchStart", "wait 0.1", "move " + p.At(0, -1.2f), "wait 0.1");
+                // The finger carries the kernel it touched (the highest-numbered one it met) onto the spoon.
+                GameObject corn = gm.corns[Play.Field<int>(gm, "touching_index")];
+                Assert.True((corn.transform.position - new Vector3(0, -1.2f, 0)).magnitude < 0.2f);
+                p.Do("tap TouchEnd", "release", "wait 0.1");
+                int before = p.Score<GameManager_P05>();
+                p.Do("tap Scoop");
+                Assert.Contains(System.Array.IndexOf(gm.corns, corn), gm.getcorns);
+                Assert.True(p.Until(() => p.Score<GameManager_P05>() > before, 3));
+                Assert.Equal(before + gm.getcorns.Count, p.Score<GameManager_P05>());
+                Assert.True(corn.GetComponent<Corn>().isGet);
+            }
+            // The third scoop starts the bread event: scooping is blocked for 3.5 s.
+            Assert.True(p.Active("FrancePan"));
+            p.Do("tap Scoop", "wait 0.2");
+            Assert.Equal(-1.2f, p.Obj("Spoon").transform.localPosition.y, 2);
+            p.Do("wait 3.5");
+            Assert.False(p.Active("FrancePan"));
+            Assert.True(p.Active("ObjFrance"));
+            p.Do("tap PushBackSelectButton");
+            Assert.Equal("SelectStageScene", p.Scene);
         }
 
         [Fact]
@@ -120,10 +116,48 @@ namespace GohanPan.Tests
         }
 
         [Fact]
-        public void Bread4PairsScoreBurntCardsShuffleAndFoundPairsCarryOver()
+        public void Bread4ScoresToastAtStageThreeAndMilkAtTheMarker()
+        {
+            using var p = new Play(3);
+            p.Stage(false, 4);
+            Assert.True(p.Active("CanvasRule"));
+            p.StartPlay();
+            var gm = p.Script<GameManager_P01>();
+            Assert.Equal(5, gm.Hp);
+
+            Assert.True(p.Until(() => p.SpriteOf("Toaster") == "Toaster_03"));
+            p.Do("tap ToasterTap");
+            Assert.Equal("ResultOK", p.SpriteOf("Toaster_Result"));
+            Assert.Equal(1, p.Score<GameManager_P01>());
+            p.Do("tap ToasterTap"); // idle until the next slice: ignored
+            Assert.Equal(1, p.Score<GameManager_P01>());
+            Assert.Equal(5, gm.Hp);
+
+            // The marker's height tells the wanted level: milk sprite Milk_0(n+1) is level n.
+            float[] marks = { -628, -547, -458, -367, -293 };
+            int level = System.Array.IndexOf(marks, p.Obj("Milk_Sen").transform.localPosition.y) + 1;
+            Assert.True(p.Until(() => p.SpriteOf("Milk") == "Milk_0" + (level + 1)));
+            p.Do("tap MilkTap");
+            Assert.Equal("ResultOK", p.SpriteOf("Milk_Result"));
+            Assert.Equal(2, p.Score<GameManager_P01>());
+
+            Assert.True(p.Until(() => p.SpriteOf("Toaster") == "Toaster_01" && p.Active("Toaster")));
+            p.Do("tap ToasterTap");
+            Assert.Equal("ResultNG", p.SpriteOf("Toaster_Result"));
+            Assert.Equal(4, gm.Hp);
+            Assert.False(p.Active("Life05"));
+
+            // Left alone, each running-out is a miss; the last life ends the stage early.
+            Assert.True(p.Until(() => p.Saw("ResultScene"), 40));
+            Assert.True(gm.Hp <= 0);
+            Assert.Equal(2, MainController.resultScore);
+        }
+
+        [Fact]
+        public void Bread5PairsScoreBurntCardsShuffleAndFoundPairsCarryOver()
         {
             using var p = new Play(4);
-            p.Stage(false, 4);
+            p.Stage(false, 5);
             p.StartPlay();
             var gm = p.Script<GameManager_P04>();
             Assert.Equal(4, p.Get<CardMoving>("card01").cardtype);
@@ -149,45 +183,11 @@ namespace GohanPan.Tests
 
             // A continue starts at once with the score kept and the found pair hidden.
             MainController.isContinue = true;
-            p.Do("load PanStage04", "wait 3.1");
+            p.Do("load PanStage05", "wait 3.1");
             Assert.False(p.Active("CanvasRule"));
             Assert.Equal(1, p.Score<GameManager_P04>());
             Assert.False(p.Active("card01"));
             Assert.True(p.Active("card02"));
-        }
-
-        [Fact]
-        public void Bread5ScoopsTheKernelsCarriedOntoTheSpoon()
-        {
-            using var p = new Play(6);
-            p.Stage(false, 5);
-            Assert.True(p.Active("CanvasRule"));
-            p.StartPlay();
-            var gm = p.Script<GameManager_P05>();
-            for (int scoop = 1; scoop <= 3; scoop++)
-            {
-                Vector3 c0 = gm.corns.First(c => c.GetComponent<CircleCollider2D>().enabled && c.transform.position.y > 0).transform.position;
-                p.Do("press " + p.At(c0.x, c0.y), "tap TouchStart", "wait 0.1", "move " + p.At(0, -1.2f), "wait 0.1");
-                // The finger carries the kernel it touched (the highest-numbered one it met) onto the spoon.
-                GameObject corn = gm.corns[Play.Field<int>(gm, "touching_index")];
-                Assert.True((corn.transform.position - new Vector3(0, -1.2f, 0)).magnitude < 0.2f);
-                p.Do("tap TouchEnd", "release", "wait 0.1");
-                int before = p.Score<GameManager_P05>();
-                p.Do("tap Scoop");
-                Assert.Contains(System.Array.IndexOf(gm.corns, corn), gm.getcorns);
-                Assert.True(p.Until(() => p.Score<GameManager_P05>() > before, 3));
-                Assert.Equal(before + gm.getcorns.Count, p.Score<GameManager_P05>());
-                Assert.True(corn.GetComponent<Corn>().isGet);
-            }
-            // The third scoop starts the bread event: scooping is blocked for 3.5 s.
-            Assert.True(p.Active("FrancePan"));
-            p.Do("tap Scoop", "wait 0.2");
-            Assert.Equal(-1.2f, p.Obj("Spoon").transform.localPosition.y, 2);
-            p.Do("wait 3.5");
-            Assert.False(p.Active("FrancePan"));
-            Assert.True(p.Active("ObjFrance"));
-            p.Do("tap PushBackSelectButton");
-            Assert.Equal("SelectStageScene", p.Scene);
         }
     }
 }

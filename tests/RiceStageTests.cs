@@ -10,40 +10,33 @@ namespace GohanPan.Tests
         static GameObject[] Pieces() => Engine.Objects.Where(o => o.GetComponent<BalanceObject>() != null && o.activeInHierarchy).ToArray();
 
         [Fact]
-        public void Rice1StacksDroppedPiecesAndEndsWhenOneFallsOff()
+        public void Rice1CatchesTeaAndSideDishesCostLives()
         {
-            using var p = new Play(1);
+            using var p = new Play(5);
             p.Stage(true, 1);
             p.StartPlay();
-            p.Do("wait 0.2");
-            GameObject held = Pieces().Single();
-            Assert.True(held.GetComponent<Rigidbody2D>().isKinematic);
-            Assert.Equal(4.1f, held.transform.position.y, 2);
-            p.Do("tap Rotate");
-            Assert.Equal(330f, held.transform.eulerAngles.z, 1);
+            var gm = p.Script<GameManager_G05>();
+            GameObject player = p.Obj("player");
+            void Go(float x) => p.RunTo(player, x, 2.5);
+            GameObject Rising(string tag) => Engine.Objects.Where(o => o.tag == tag && o.transform.position.y < -4.5f).OrderBy(o => o.transform.position.y).FirstOrDefault();
 
-            p.Do("press " + p.At(0, 1), "move " + p.At(0.1f, 0), "release", "release", "wait 0.5");
-            Assert.False(held.GetComponent<Rigidbody2D>().isKinematic);
-            Assert.Single(Pieces()); // the next piece waits until this one has settled
-            p.Do("wait 2");
-            Assert.True(held.transform.position.y < -2f && held.transform.position.y > -2.75f);
-            Assert.Equal(2, Pieces().Length);
-            Assert.Equal("1", p.TextOf("ScoreText"));
-            GameObject copies = GameObject.FindGameObjectWithTag("CopyObj");
-            Assert.Single(copies.transform.Cast<Transform>());
-
-            GameObject second = Pieces().Single(o => o != held);
-            p.Do("press " + p.At(0, 1), "move " + p.At(0.1f, 0), "release", "wait 2.5");
-            Assert.True(second.transform.position.y > held.transform.position.y + 0.2f); // it rests on the first
-            Assert.Equal(2, GameManager_G01.objNum);
-
-            // A piece dropped beside the base falls below −5 and ends the stage; it does not count.
-            p.Do("press " + p.At(2.5f, 1), "release", "wait 4");
-            Assert.True(p.Saw("ResultScene"));
-            Assert.Equal(2, MainController.resultScore);
-
-            p.Do("load GohanStage01", "tap PushBackSelectButton", "wait 0.1");
-            Assert.Empty(copies.transform.Cast<Transform>());
+            for (int tea = 1; tea <= 2; tea++)
+            {
+                GameObject ocha = null;
+                Assert.True(p.Until(() => (ocha = Rising("Ocha")) != null, 4));
+                Go(ocha.transform.position.x);
+                Assert.True(p.Until(() => !ocha, 3));
+                Assert.Equal(tea, p.Score<GameManager_G05>());
+            }
+            GameObject okazu = null;
+            Assert.True(p.Until(() => (okazu = Rising("Okazu")) != null, 4));
+            Go(okazu.transform.position.x);
+            Assert.True(p.Until(() => gm.Hp == 2, 3));
+            Assert.Equal("HitFace", p.SpriteOf("player"));
+            Assert.False(p.Active("Life03"));
+            p.Do("wait 1.1");
+            Assert.StartsWith("NomalFace0", p.SpriteOf("player"));
+            p.Do("tap PushBackSelectButton");
             Assert.Equal("SelectStageScene", p.Scene);
         }
 
@@ -94,51 +87,41 @@ namespace GohanPan.Tests
         }
 
         [Fact]
-        public void Rice3FlicksHitTheTargetAndMissesCostLives()
+        public void Rice3StacksDroppedPiecesAndEndsWhenOneFallsOff()
         {
-            using var p = new Play(3);
+            using var p = new Play(1);
             p.Stage(true, 3);
             p.StartPlay();
-            var gm = p.Script<GameManager_G03>();
-            var ball = p.Get<PullObjectManager>("ball");
-            void Flick(Vector3 target, float extra)
-            {
-                Vector3 from = new Vector3(0, -2.5f, 0), d = new Vector3(target.x, target.y, 0) - from;
-                Vector3 v = d / d.magnitude * (0.6f * d.magnitude + extra); // reaches the target before it stalls
-                Vector3 s = Camera.main.WorldToScreenPoint(from);
-                p.Do($"press {s.x} {s.y}", $"move {s.x - 20 * v.x} {s.y - 20 * v.y}", "wait 0.05");
-                Assert.True(p.Active("Arrow"));
-                p.Do("release");
-            }
-
-            p.Do("wait 0.1");
-            Flick(p.Obj("obj01").transform.position, 2);
-            Assert.True(ball.isMoving);
-            // A drag while it moves is ignored.
-            p.Do("press 540 480", "move 540 300", "release");
-            Assert.True(p.Until(() => p.SpriteOf("Hantei") == "Maru" && p.Active("Hantei"), 3));
-            p.Do("wait 1.1");
-            Assert.Equal(1, p.Score<GameManager_G03>());
-
-            // Flung sideways it leaves the area: a cross and one life.
             p.Do("wait 0.2");
-            Flick(new Vector3(6, -2.5f, 0), 8);
-            Assert.True(p.Until(() => gm.Hp == 2, 3));
-            Assert.Equal("Batsu", p.SpriteOf("Hantei"));
-            Assert.False(p.Active("Life03"));
+            GameObject held = Pieces().Single();
+            Assert.True(held.GetComponent<Rigidbody2D>().isKinematic);
+            Assert.Equal(4.1f, held.transform.position.y, 2);
+            p.Do("tap Rotate");
+            Assert.Equal(330f, held.transform.eulerAngles.z, 1);
 
-            // Every fifth throw is natto, which sets the target moving while it waits.
-            for (int i = 3; i <= 4; i++)
-            {
-                p.Do("wait 0.2");
-                Flick(p.Obj("obj01").transform.position, 2);
-                p.Until(() => ball.isReady && !ball.isMoving, 4);
-                p.Do("wait 1.2");
-            }
-            Assert.True(ball.isNattou);
-            Assert.Equal("Base_Nattou", p.SpriteOf("Base"));
-            Vector3 at = p.Obj("obj01").transform.position;
-            Assert.True(p.Until(() => (p.Obj("obj01").transform.position - at).magnitude > 0, 3));
+            p.Do("press " + p.At(0, 1), "move " + p.At(0.1f, 0), "release", "release", "wait 0.5");
+            Assert.False(held.GetComponent<Rigidbody2D>().isKinematic);
+            Assert.Single(Pieces()); // the next piece waits until this one has settled
+            p.Do("wait 2");
+            Assert.True(held.transform.position.y < -2f && held.transform.position.y > -2.75f);
+            Assert.Equal(2, Pieces().Length);
+            Assert.Equal("1", p.TextOf("ScoreText"));
+            GameObject copies = GameObject.FindGameObjectWithTag("CopyObj");
+            Assert.Single(copies.transform.Cast<Transform>());
+
+            GameObject second = Pieces().Single(o => o != held);
+            p.Do("press " + p.At(0, 1), "move " + p.At(0.1f, 0), "release", "wait 2.5");
+            Assert.True(second.transform.position.y > held.transform.position.y + 0.2f); // it rests on the first
+            Assert.Equal(2, GameManager_G01.objNum);
+
+            // A piece dropped beside the base falls below −5 and ends the stage; it does not count.
+            p.Do("press " + p.At(2.5f, 1), "release", "wait 4");
+            Assert.True(p.Saw("ResultScene"));
+            Assert.Equal(2, MainController.resultScore);
+
+            p.Do("load GohanStage03", "tap PushBackSelectButton", "wait 0.1");
+            Assert.Empty(copies.transform.Cast<Transform>());
+            Assert.Equal("SelectStageScene", p.Scene);
         }
 
         [Fact]
@@ -180,34 +163,51 @@ namespace GohanPan.Tests
         }
 
         [Fact]
-        public void Rice5CatchesTeaAndSideDishesCostLives()
+        public void Rice5FlicksHitTheTargetAndMissesCostLives()
         {
-            using var p = new Play(5);
+            using var p = new Play(3);
             p.Stage(true, 5);
             p.StartPlay();
-            var gm = p.Script<GameManager_G05>();
-            GameObject player = p.Obj("player");
-            void Go(float x) => p.RunTo(player, x, 2.5);
-            GameObject Rising(string tag) => Engine.Objects.Where(o => o.tag == tag && o.transform.position.y < -4.5f).OrderBy(o => o.transform.position.y).FirstOrDefault();
-
-            for (int tea = 1; tea <= 2; tea++)
+            var gm = p.Script<GameManager_G03>();
+            var ball = p.Get<PullObjectManager>("ball");
+            void Flick(Vector3 target, float extra)
             {
-                GameObject ocha = null;
-                Assert.True(p.Until(() => (ocha = Rising("Ocha")) != null, 4));
-                Go(ocha.transform.position.x);
-                Assert.True(p.Until(() => !ocha, 3));
-                Assert.Equal(tea, p.Score<GameManager_G05>());
+                Vector3 from = new Vector3(0, -2.5f, 0), d = new Vector3(target.x, target.y, 0) - from;
+                Vector3 v = d / d.magnitude * (0.6f * d.magnitude + extra); // reaches the target before it stalls
+                Vector3 s = Camera.main.WorldToScreenPoint(from);
+                p.Do($"press {s.x} {s.y}", $"move {s.x - 20 * v.x} {s.y - 20 * v.y}", "wait 0.05");
+                Assert.True(p.Active("Arrow"));
+                p.Do("release");
             }
-            GameObject okazu = null;
-            Assert.True(p.Until(() => (okazu = Rising("Okazu")) != null, 4));
-            Go(okazu.transform.position.x);
-            Assert.True(p.Until(() => gm.Hp == 2, 3));
-            Assert.Equal("HitFace", p.SpriteOf("player"));
-            Assert.False(p.Active("Life03"));
+
+            p.Do("wait 0.1");
+            Flick(p.Obj("obj01").transform.position, 2);
+            Assert.True(ball.isMoving);
+            // A drag while it moves is ignored.
+            p.Do("press 540 480", "move 540 300", "release");
+            Assert.True(p.Until(() => p.SpriteOf("Hantei") == "Maru" && p.Active("Hantei"), 3));
             p.Do("wait 1.1");
-            Assert.StartsWith("NomalFace0", p.SpriteOf("player"));
-            p.Do("tap PushBackSelectButton");
-            Assert.Equal("SelectStageScene", p.Scene);
+            Assert.Equal(1, p.Score<GameManager_G03>());
+
+            // Flung sideways it leaves the area: a cross and one life.
+            p.Do("wait 0.2");
+            Flick(new Vector3(6, -2.5f, 0), 8);
+            Assert.True(p.Until(() => gm.Hp == 2, 3));
+            Assert.Equal("Batsu", p.SpriteOf("Hantei"));
+            Assert.False(p.Active("Life03"));
+
+            // Every fifth throw is natto, which sets the target moving while it waits.
+            for (int i = 3; i <= 4; i++)
+            {
+                p.Do("wait 0.2");
+                Flick(p.Obj("obj01").transform.position, 2);
+                p.Until(() => ball.isReady && !ball.isMoving, 4);
+                p.Do("wait 1.2");
+            }
+            Assert.True(ball.isNattou);
+            Assert.Equal("Base_Nattou", p.SpriteOf("Base"));
+            Vector3 at = p.Obj("obj01").transform.position;
+            Assert.True(p.Until(() => (p.Obj("obj01").transform.position - at).magnitude > 0, 3));
         }
     }
 }

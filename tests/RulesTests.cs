@@ -89,7 +89,7 @@ namespace GohanPan.Tests
         public void ChallengeModeStartsAtOnceWithFewerLives()
         {
             using var p = new Play();
-            p.Stage(false, 1, challenge: true);
+            p.Stage(false, 4, challenge: true);
             Assert.False(p.Active("CanvasRule"));
             p.Do("wait 3.1");
             Assert.Equal(3, p.Script<GameManager_P01>().Hp);

@@ -99,7 +99,7 @@ namespace GohanPan.Tests
             Assert.True(MainController.isContinue);
             Assert.False(p.Active("CanvasRule"));
             p.Do("wait 3.1");
-            Assert.Equal(150, p.Score<GameManager_P01>());
+            Assert.Equal(150, p.Score<GameManager_P02>());
         }
 
         static void PlaceItem(Play p, string slot, float x, float y)
