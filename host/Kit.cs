@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace GohanPanHost
@@ -119,6 +120,14 @@ namespace GohanPanHost
                     }
                 }
             }
+        }
+
+        /// <summary>An EventTrigger entry on the object that calls the scene's handler, as wired in the Inspector.</summary>
+        public static void OnPointer(GameObject go, EventTriggerType type, Action call)
+        {
+            var entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddListener(_ => call());
+            (go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>()).triggers.Add(entry);
         }
 
         /// <summary>Moves the named objects under a parent, keeping their local layout.</summary>

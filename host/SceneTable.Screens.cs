@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace GohanPanHost
@@ -35,6 +36,8 @@ namespace GohanPanHost
                 GameObject slot = Child(m.CanvasTransform, items[i]);
                 slot.transform.localPosition = new Vector3(-400 + 200 * i, -750, 0);
                 typeof(TransformManager).GetField(items[i]).SetValue(m, slot);
+                // A press on a slot picks up its item.
+                Kit.OnPointer(slot, EventTriggerType.PointerDown, (Action)Delegate.CreateDelegate(typeof(Action), m, "TapItem_" + items[i][4]));
             }
             m.BackImg = Child(m.CanvasTransform, "BackImg");
             m.CharaImg = Child(m.CanvasTransform, "CharaImg");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace GohanPanHost
@@ -104,6 +105,12 @@ namespace GohanPanHost
             gm.FrancePan = Kit.World("FrancePan", 0, 0);
             gm.FrancePan.SetActive(false);
             Kit.Fill(gm, Maker(canvas, StageTexts));
+            // The touch area over the bowl and the spoon: pointer down and up are the finger's touch.
+            GameObject area = Kit.Ui("TouchArea", gm.CanvasUI.transform, typeof(RectTransform));
+            area.transform.localPosition = new Vector3(0, -115, 0);
+            ((RectTransform)area.transform).sizeDelta = new Vector2(1080, 720);
+            Kit.OnPointer(area, EventTriggerType.PointerDown, gm.TouchStart);
+            Kit.OnPointer(area, EventTriggerType.PointerUp, gm.TouchEnd);
         }
 
         // Bread 3: the frying pan runs between two walls; eggs and apples rise in five columns.

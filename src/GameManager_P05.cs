@@ -414,6 +414,7 @@ public class GameManager_P05 : GameManager
                 {
                     touching_index = i;
                     isTouchingCorn = true;
+                    Finger.GetComponent<Finger>().isHaving = true;
                 }
             }
         }

@@ -50,20 +50,37 @@ namespace GohanPan.Tests
             Assert.True(p.Active("CanvasRule"));
             p.StartPlay();
             var gm = p.Script<GameManager_P05>();
+            var spoon = new Vector3(0, -1.2f, 0);
+            // The finger presses on a kernel and carries it along each point, a short step a move.
+            void Drag(params Vector3[] path)
+            {
+                p.Do("press " + p.At(path[0].x, path[0].y), "wait 0.1");
+                for (int i = 1; i < path.Length; i++)
+                    for (int k = 1; k <= 5; k++)
+                    {
+                        Vector3 at = Vector3.Lerp(path[i - 1], path[i], k / 5f);
+                        p.Do("move " + p.At(at.x, at.y), "wait 0.05");
+                    }
+                p.Do("release", "wait 0.1");
+            }
+            bool OnSpoon(GameObject corn) => (corn.transform.position - spoon).magnitude < 0.4f;
             for (int scoop = 1; scoop <= 3; scoop++)
             {
-                Vector3 c0 = gm.corns.First(c => c.GetComponent<CircleCollider2D>().enabled && c.transform.position.y > 0).transform.position;
-                p.Do("press " + p.At(c0.x, c0.y), "tap TouchStart", "wait 0.1", "move " + p.At(0, -1.2f), "wait 0.1");
-                // The finger carries the kernel it touched (the highest-numbered one it met) onto the spoon.
-                GameObject corn = gm.corns[Play.Field<int>(gm, "touching_index")];
-                Assert.True((corn.transform.position - new Vector3(0, -1.2f, 0)).magnitude < 0.2f);
-                p.Do("tap TouchEnd", "release", "wait 0.1");
+                // Two kernels one after the other; the second passes over a third, which stays.
+                GameObject[] top = gm.corns.Where(c => c.GetComponent<CircleCollider2D>().enabled && c.transform.position.y > 0).ToArray();
+                GameObject a = top[0], b = top[1], c = top[2];
+                Drag(a.transform.position, spoon);
+                Drag(b.transform.position, c.transform.position, new Vector3(0.3f, -1.2f, 0));
+                Assert.True(OnSpoon(a) && OnSpoon(b));
+                Assert.False(OnSpoon(c));
                 int before = p.Score<GameManager_P05>();
                 p.Do("tap Scoop");
-                Assert.Contains(System.Array.IndexOf(gm.corns, corn), gm.getcorns);
+                if (scoop == 1) Assert.True(p.Saw("コーンの数：2"));
+                Assert.Contains(System.Array.IndexOf(gm.corns, a), gm.getcorns);
+                Assert.Contains(System.Array.IndexOf(gm.corns, b), gm.getcorns);
                 Assert.True(p.Until(() => p.Score<GameManager_P05>() > before, 3));
                 Assert.Equal(before + gm.getcorns.Count, p.Score<GameManager_P05>());
-                Assert.True(corn.GetComponent<Corn>().isGet);
+                Assert.True(a.GetComponent<Corn>().isGet && b.GetComponent<Corn>().isGet);
             }
             // The third scoop starts the bread event: scooping is blocked for 3.5 s.
             Assert.True(p.Active("FrancePan"));

@@ -76,6 +76,13 @@ namespace GohanPan.Tests
             Do("tap ReleaseMoveButton");
         }
 
+        /// <summary>Drags the item in a transform strip slot (A to E) onto a world point.</summary>
+        public void PlaceItem(string slot, float x, float y)
+        {
+            Vector3 from = Obj("Item" + slot).transform.position;
+            Do("press " + At(from.x, from.y), "move " + At(x, y), "release");
+        }
+
         /// <summary>The screen point of a world point, for press and move.</summary>
         public string At(float x, float y)
         {

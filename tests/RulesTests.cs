@@ -50,7 +50,7 @@ namespace GohanPan.Tests
                 for (; position < want; position++) p.Do("tap SelectRight");
                 string slot = ((char)('A' + id - position)).ToString();
                 float x = -2 + n % 5, y = n < 5 ? -2 : 0;
-                p.Do("press " + p.At(x, y), "tap TapItem_" + slot, "move " + p.At(x, y + 0.01f), "release");
+                p.PlaceItem(slot, x, y);
                 n++;
                 Assert.Equal(n, m.putObjects.Count);
             }

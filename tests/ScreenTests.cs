@@ -102,11 +102,6 @@ namespace GohanPan.Tests
             Assert.Equal(150, p.Score<GameManager_P02>());
         }
 
-        static void PlaceItem(Play p, string slot, float x, float y)
-        {
-            p.Do("press " + p.At(x, y), "tap TapItem_" + slot, "move " + p.At(x, y - 0.01f), "release");
-        }
-
         [Fact]
         public void TransformPlacesUnlockedItemsJudgesAndSavesThePicture()
         {
@@ -115,7 +110,7 @@ namespace GohanPan.Tests
             foreach (string key in new[] { "G01_Item_1", "G01_Item_2", "G02_Item_1", "G02_Item_2", "G03_Item_1" }) PlayerPrefs.SetInt(key, 1);
             p.Do("load TransformScene");
             Assert.Equal("RuleImg_Gohan", p.SpriteOf("RuleImg"));
-            p.Do("tap TapItem_A");
+            p.Do("click ItemA");
             Assert.False(p.Script<TransformManager>().isMoving);
             p.Do("tap StartTransform");
             Assert.Equal("gohan_items_0", p.SpriteOf("ItemA"));
@@ -123,26 +118,27 @@ namespace GohanPan.Tests
             Assert.True(p.Dimmed("ItemC"));
             var m = p.Script<TransformManager>();
 
-            PlaceItem(p, "A", -2, -1);
-            PlaceItem(p, "B", -1, -1);
+            p.PlaceItem("A", -2, -1);
+            p.PlaceItem("B", -1, -1);
             Assert.Equal(2, m.putObjects.Count);
             Assert.False(p.Active("ItemA"));
-            p.Do("press " + p.At(1, 1), "tap TapItem_C");
+            Vector3 dark = p.Obj("ItemC").transform.position;
+            p.Do("press " + p.At(dark.x, dark.y));
             Assert.False(m.isMoving); // a dark item does nothing
             p.Do("release");
             // Dropped outside the area (or on the rice face) it goes back to the strip.
             p.Do("tap SelectRight", "tap SelectRight", "tap SelectRight", "tap SelectRight");
             Assert.Equal("gohan_items_4", p.SpriteOf("ItemA"));
-            PlaceItem(p, "A", 0, 2.5f);
-            PlaceItem(p, "A", 0, 1.3f);
+            p.PlaceItem("A", 0, 2.5f);
+            p.PlaceItem("A", 0, 1.3f);
             Assert.Equal(2, m.putObjects.Count);
             Assert.True(p.Active("ItemA"));
-            PlaceItem(p, "A", 0, -1);
-            PlaceItem(p, "B", 1, -1);
+            p.PlaceItem("A", 0, -1);
+            p.PlaceItem("B", 1, -1);
             Assert.True(p.Get<Image>("OKButton").color.a < 1);
             p.Do("tap SelectOK");
             Assert.Equal("TransformScene", p.Scene);
-            PlaceItem(p, "E", 2, -1);
+            p.PlaceItem("E", 2, -1);
             Assert.Equal(1, p.Get<Image>("OKButton").color.a);
             p.Do("tap SelectOK", "wait 0.1");
 

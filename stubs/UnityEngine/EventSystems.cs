@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems, UnityEngine.Events): EventTrigger gets
-// BeginDrag, Drag and EndDrag when a drag starts on its object's rect; and
+// PointerDown on a press on its object's rect, then PointerUp on the release, and BeginDrag, Drag
+// and EndDrag when the pressed finger moves; all in the frame's Update phase; and
 // RectTransformUtility.ScreenPointToLocalPointInRectangle.
 using System;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { Drag, BeginDrag, EndDrag }
+    public enum EventTriggerType { PointerDown, PointerUp, Drag, BeginDrag, EndDrag }
 
     public class BaseEventData { }
 
@@ -71,6 +72,7 @@ namespace UnityEngine.EventSystems
             pressPosition = at;
             pressed = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<EventTrigger>())
                 .FirstOrDefault(t => t != null && t.enabled && t.Hit(at));
+            queued.Add((EventTriggerType.PointerDown, at));
         }
 
         internal static void PointerMove(Vector2 at)
@@ -86,6 +88,7 @@ namespace UnityEngine.EventSystems
 
         internal static void PointerUp(Vector2 at)
         {
+            queued.Add((EventTriggerType.PointerUp, at));
             if (pressed && dragging) queued.Add((EventTriggerType.EndDrag, at));
             dragging = false;
             released = true;
