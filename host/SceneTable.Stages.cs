@@ -182,6 +182,7 @@ namespace GohanPanHost
         {
             GameObject p = Prefab(name, tag, typeof(OkazuMoving));
             Kit.Box<CircleCollider2D>(p, 0.3f, 0, true);
+            Kit.Body(p, true); // moved by its own script; the body lets two rising pieces meet
             return p;
         }
 

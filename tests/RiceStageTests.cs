@@ -114,8 +114,9 @@ namespace GohanPan.Tests
             Assert.True(second.transform.position.y > held.transform.position.y + 0.2f); // it rests on the first
             Assert.Equal(2, GameManager_G01.objNum);
 
-            // A piece dropped beside the base falls below −5 and ends the stage; it does not count.
-            p.Do("press " + p.At(2.5f, 1), "release", "wait 4");
+            // A piece whose centre lies past the base's edge (x 1.5) slides off, falls below −5 and
+            // ends the stage; it does not count.
+            p.Do("press " + p.At(1.55f, 1), "release", "wait 4");
             Assert.True(p.Saw("ResultScene"));
             Assert.Equal(2, MainController.resultScore);
 

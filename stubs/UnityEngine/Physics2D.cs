@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): 2D physics. Bodies move under gravity and
-// velocity, a dynamic body stops on solid colliders, trigger overlaps send
+// velocity, a dynamic body stops on solid colliders (one free to turn slides off what it rests on
+// once its centre lies beyond that collider's edge), trigger overlaps send
 // OnTriggerEnter2D/Stay2D/Exit2D to both objects' scripts; OverlapPoint and Linecast.
 using System;
 using System.Collections.Generic;
@@ -247,6 +248,10 @@ namespace UnityEngine
             bool freezeY = (body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0;
             if (freezeX && freezeY) return;
             bool alongY = freezeX || (!freezeY && py <= px);
+            // A body free to turn is not held up by what is under it once its centre lies beyond
+            // that body's top edge: it slides off that side.
+            bool freeToTurn = (body.constraints & RigidbodyConstraints2D.FreezeRotation) == 0;
+            if (alongY && d.y >= 0 && freeToTurn && !freezeX && Math.Abs(d.x) > hx.x) alongY = false;
             Vector3 p = body.transform.position;
             if (alongY)
             {
