@@ -101,12 +101,13 @@ namespace GohanPanHost
                 if (name.StartsWith("Henshin_")) return Child(m.Tab_Henshin, name);
                 return Kit.Ui(name, ui.transform);
             });
-            // A frame's question mark, hint button and result sit in the frame.
+            // A result frame's question mark, hint button and result sit in the frame; so do a
+            // transform picture and its button.
+            GameObject Field(string name) => (GameObject)typeof(MenuManager).GetField(name).GetValue(m);
             foreach (string w in new[] { "01", "02", "03", "04" })
             {
-                var frame = (GameObject)typeof(MenuManager).GetField("Tyoshoku_Waku" + w).GetValue(m);
-                foreach (string part in new[] { "_Hatena", "_Button", "_Result" })
-                    Kit.Under(frame, (GameObject)typeof(MenuManager).GetField("Tyoshoku_Waku" + w + part).GetValue(m));
+                Kit.Under(Field("Tyoshoku_Waku" + w), Field("Tyoshoku_Waku" + w + "_Hatena"), Field("Tyoshoku_Waku" + w + "_Button"), Field("Tyoshoku_Waku" + w + "_Result"));
+                Kit.Under(Field("Henshin_Waku" + w), Field("Henshin_Img" + w), Field("Henshin_Button" + w));
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,6 +13,19 @@ namespace GohanPanHost
         const int BlockLayer = 8;
 
         static readonly string[] StageTexts = { "ScoreText", "TimerText" };
+        static readonly string[] PlayUi = { "BackButton", "StartText", "StartAnime", "ScoreText", "TimerText", "Life01", "Life02", "Life03", "Life04", "Life05" };
+
+        /// <summary>
+        /// Fills a stage manager's fields, then puts what belongs to play, and the other named
+        /// objects, under CanvasUI: the manager hides it on the rule screen and shows it at play start.
+        /// </summary>
+        static void FillStage(GameManager gm, Func<string, GameObject> make, params string[] play)
+        {
+            Kit.Fill(gm, make);
+            var ui = (GameObject)gm.GetType().GetField("CanvasUI").GetValue(gm);
+            foreach (string name in PlayUi.Concat(play))
+                if (gm.GetType().GetField(name)?.GetValue(gm) is GameObject go) Kit.Under(ui, go);
+        }
 
         static T Manager<T>(out Transform canvas) where T : GameManager, new()
         {
@@ -68,7 +82,7 @@ namespace GohanPanHost
             gm.float07Prefab = FloatPrefab("float07Prefab", "Float07");
             gm.floatTaracoPrefab = FloatPrefab("floatTaracoPrefab", "FloatTaraco");
             gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject FloatPrefab(string name, string tag)
@@ -104,7 +118,7 @@ namespace GohanPanHost
             gm.Spoon.GetComponent<SpriteRenderer>().sortingOrder = 1;
             gm.FrancePan = Kit.World("FrancePan", 0, 0);
             gm.FrancePan.SetActive(false);
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
             // The touch area over the bowl and the spoon: pointer down and up are the finger's touch.
             GameObject area = Kit.Ui("TouchArea", gm.CanvasUI.transform, typeof(RectTransform));
             area.transform.localPosition = new Vector3(0, -115, 0);
@@ -126,7 +140,7 @@ namespace GohanPanHost
             Kit.Box<CircleCollider2D>(gm.eggPrefab, 0.3f, 0, true);
             Kit.Box<CircleCollider2D>(gm.applePrefab, 0.3f, 0, true);
             gm.CanvasGame = Kit.Group("CanvasGame");
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
         }
 
         // Bread 4: toast and milk timing.
@@ -134,7 +148,7 @@ namespace GohanPanHost
         {
             var gm = Manager<GameManager_P01>(out Transform canvas);
             gm.CanvasGame = Kit.Group("CanvasGame");
-            Kit.Fill(gm, Maker(canvas, StageTexts, gm.CanvasGame.transform, "Pan", "Milk", "Toaster", "Toaster_Result", "Milk_Result", "Toaster_Obj"));
+            FillStage(gm, Maker(canvas, StageTexts, gm.CanvasGame.transform, "Pan", "Milk", "Toaster", "Toaster_Result", "Milk_Result", "Toaster_Obj"), "Milk_Sen");
         }
 
         // Bread 5: twenty cards wander in their box (x ±1.7, y ±3); a tap turns one over.
@@ -154,7 +168,9 @@ namespace GohanPanHost
                 card.GetComponent<SpriteRenderer>().sprite = moving.card_ura;
                 gm.cards[i] = card;
             }
-            Kit.Fill(gm, Maker(canvas, StageTexts, game, "Maru01", "Maru02"));
+            FillStage(gm, Maker(canvas, StageTexts, game, "Maru01", "Maru02"));
+            gm.Maru01.SetActive(false); // shown at a pair
+            gm.Maru02.SetActive(false);
         }
 
         // Rice 1: the miso soup runs between two walls; tea and side dishes rise in five lanes.
@@ -175,7 +191,7 @@ namespace GohanPanHost
             gm.okazu07Prefab = Riser("okazu07Prefab", "Okazu");
             gm.CanvasGame = Kit.Group("CanvasGame");
             gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Riser(string name, string tag)
@@ -194,10 +210,12 @@ namespace GohanPanHost
             gm.punch = Punch(gm, "punch", 2.6f, 1.0f);
             gm.dowblepunch = Punch(gm, "dowblepunch", 3.2f, 1.6f);
             gm.hitObj = Kit.World("hitObj", 0, 0);
+            // The effects show only at a hit or a punch.
+            foreach (GameObject effect in new[] { gm.punch, gm.dowblepunch, gm.hitObj }) effect.SetActive(false);
             gm.noriPrefab = Faller("noriPrefab", "Nori", typeof(NoriMoving));
             gm.comePrefab = Faller("comePrefab", "Come", typeof(ComeMoving));
             gm.bombPrefab = Faller("bombPrefab", "Bomb", typeof(BombMoving));
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Punch(GameManager_G02 gm, string name, float w, float h)
@@ -234,7 +252,7 @@ namespace GohanPanHost
             };
             gm.CopyObjPrefab = Engine.Prefab("CopyObj", typeof(CopyObj));
             gm.CopyObjPrefab.tag = "CopyObj";
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Piece(string name, float w, float h, bool round)
@@ -271,7 +289,7 @@ namespace GohanPanHost
             gm.gohan02Prefab = Block("gohan02Prefab", "G02", 1.0f, 1.2f);
             gm.gohan03Prefab = Block("gohan03Prefab", "G03", 1.0f, 0.8f);
             gm.Goal = Kit.World("Goal", 0, -4.5f, null, typeof(GoalMoving));
-            Kit.Fill(gm, Maker(canvas, StageTexts));
+            FillStage(gm, Maker(canvas, StageTexts));
         }
 
         static GameObject Block(string name, string tag, float w, float h)
@@ -299,7 +317,8 @@ namespace GohanPanHost
             ((RectTransform)gm.obj01.transform).sizeDelta = new Vector2(200, 200);
             Kit.Box<BoxCollider2D>(gm.obj01, 200f, 200f, true);
             Func<string, GameObject> make = Maker(canvas, StageTexts, null, "Base", "Hantei");
-            Kit.Fill(gm, name => name.StartsWith("Face") ? Kit.Ui(name, gm.obj01.transform) : make(name));
+            FillStage(gm, name => name.StartsWith("Face") ? Kit.Ui(name, gm.obj01.transform) : make(name), "Base", "Hantei");
+            Kit.Under(gm.CanvasUI, pull.Arrow);
         }
     }
 }
