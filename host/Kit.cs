@@ -122,6 +122,9 @@ namespace GohanPanHost
             }
         }
 
+        /// <summary>The object in a script's Inspector field of that name; null when there is none.</summary>
+        public static GameObject Field(MonoBehaviour script, string name) => script.GetType().GetField(name)?.GetValue(script) as GameObject;
+
         /// <summary>An EventTrigger entry on the object that calls the scene's handler, as wired in the Inspector.</summary>
         public static void OnPointer(GameObject go, EventTriggerType type, Action call)
         {

@@ -103,11 +103,11 @@ namespace GohanPanHost
             });
             // A result frame's question mark, hint button and result sit in the frame; so do a
             // transform picture and its button.
-            GameObject Field(string name) => (GameObject)typeof(MenuManager).GetField(name).GetValue(m);
             foreach (string w in new[] { "01", "02", "03", "04" })
             {
-                Kit.Under(Field("Tyoshoku_Waku" + w), Field("Tyoshoku_Waku" + w + "_Hatena"), Field("Tyoshoku_Waku" + w + "_Button"), Field("Tyoshoku_Waku" + w + "_Result"));
-                Kit.Under(Field("Henshin_Waku" + w), Field("Henshin_Img" + w), Field("Henshin_Button" + w));
+                string frame = "Tyoshoku_Waku" + w;
+                Kit.Under(Kit.Field(m, frame), Kit.Field(m, frame + "_Hatena"), Kit.Field(m, frame + "_Button"), Kit.Field(m, frame + "_Result"));
+                Kit.Under(Kit.Field(m, "Henshin_Waku" + w), Kit.Field(m, "Henshin_Img" + w), Kit.Field(m, "Henshin_Button" + w));
             }
         }
     }

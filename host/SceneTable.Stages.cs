@@ -22,9 +22,9 @@ namespace GohanPanHost
         static void FillStage(GameManager gm, Func<string, GameObject> make, params string[] play)
         {
             Kit.Fill(gm, make);
-            var ui = (GameObject)gm.GetType().GetField("CanvasUI").GetValue(gm);
+            GameObject ui = Kit.Field(gm, "CanvasUI");
             foreach (string name in PlayUi.Concat(play))
-                if (gm.GetType().GetField(name)?.GetValue(gm) is GameObject go) Kit.Under(ui, go);
+                if (Kit.Field(gm, name) is GameObject go) Kit.Under(ui, go);
         }
 
         static T Manager<T>(out Transform canvas) where T : GameManager, new()

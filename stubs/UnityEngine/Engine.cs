@@ -445,7 +445,7 @@ namespace UnityEngine
     /// </summary>
     public static class Input
     {
-        static Vector3 position, last;
+        static Vector3 position;
         static bool held, down, up;
         static readonly Queue<(int kind, Vector3 at)> queued = new Queue<(int, Vector3)>();
 
@@ -457,16 +457,16 @@ namespace UnityEngine
         internal static bool Held => held;
         internal static int Queued => queued.Count;
 
-        public static void Press(float x, float y) => queued.Enqueue((0, last = new Vector3(x, y, 0)));
-        public static void Move(float x, float y) => queued.Enqueue((1, last = new Vector3(x, y, 0)));
+        public static void Press(float x, float y) => queued.Enqueue((0, new Vector3(x, y, 0)));
+        public static void Move(float x, float y) => queued.Enqueue((1, new Vector3(x, y, 0)));
         /// <summary>The finger lifts where it last was, pressed or moved, though that is still queued.</summary>
-        public static void Release() => queued.Enqueue((2, last));
+        public static void Release() => queued.Enqueue((2, queued.Count > 0 ? queued.Last().at : position));
 
         internal static void Reset()
         {
             queued.Clear();
             held = down = up = false;
-            position = last = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         }
 
         internal static void BeginFrame(bool hasFixedStep)
