@@ -53,7 +53,12 @@ namespace GohanPanHost
             m.movePrefab = Engine.Prefab("movePrefab", typeof(RectTransform), typeof(Image), typeof(MovingObject));
             m.movePrefab.tag = "MoveObj";
             Kit.Box<BoxCollider2D>(m.movePrefab, 100, 100, true);
-            Kit.Fill(m, Maker(canvas, new string[0]));
+            // The saved picture shows only once the capture is done; no item is dragged at the start.
+            m.CanvasShowImg = Kit.Ui("CanvasShowImg", canvas, typeof(RectTransform));
+            m.ResultImage = Child(m.CanvasShowImg, "ResultImage");
+            m.CanvasShowImg.SetActive(false);
+            Func<string, GameObject> make = Maker(canvas, new string[0]);
+            Kit.Fill(m, name => name == "moveObj" ? null : make(name));
         }
 
         static void Ending()
