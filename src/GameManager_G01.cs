@@ -190,10 +190,11 @@ public class GameManager_G01 : GameManager
                 if(isGameOverCameraMove)
                 {
                     // Scrolls the camera down 0.05 per frame until it reaches y 0 at or below the
-                    // base, then snaps it there and opens the results after one second.
+                    // base, then snaps it there, at its own depth, and opens the results after one
+                    // second.
                     if (mainCamera.transform.localPosition.y <= 0)
                     {
-                        mainCamera.transform.localPosition = new Vector2(0, 0);
+                        mainCamera.transform.localPosition = new Vector3(0, 0, mainCamera.transform.localPosition.z);
                         isGameOverCameraMove = false;
                         Invoke("SetGameOver", 1.0f);
                     }
@@ -330,11 +331,13 @@ public class GameManager_G01 : GameManager
             {
                 CameraController.isCollision = false;
             }
-            cameraController.transform.Translate(0, 0.1f, 0);
-            mainCamera.transform.Translate(0, 0.1f, 0);
+            else
+            {
+                cameraController.transform.Translate(0, 0.1f, 0);
+                mainCamera.transform.Translate(0, 0.1f, 0);
 
-
-            pivotHeight += 0.1f;
+                pivotHeight += 0.1f;
+            }
         }
 
         Debug.Log("オブジェクト生成");
@@ -382,8 +385,9 @@ public class GameManager_G01 : GameManager
 
     public void Rotate()
     {
-        // Turns the held piece 30° clockwise, only while it is not falling.
-        if (isFall==false)
+        // Turns the held piece 30° clockwise, only while it is held: not falling, and still
+        // kinematic, so a released piece on the stack is never turned.
+        if (isFall==false && geneObj.GetComponent<Rigidbody2D>().isKinematic == true)
         {
             geneObj.transform.Rotate(0, 0, -30);
         }
@@ -530,6 +534,7 @@ public class GameManager_G01 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartAnime.SetActive(false);
         Init();

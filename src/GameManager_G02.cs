@@ -384,6 +384,7 @@ public class GameManager_G02 : GameManager {
 	private void FinishAnimation()
 	{
 		ScoreText.SetActive(true);
+		TimerText.SetActive(true);
 		BackButton.SetActive(true);
 		StartAnime.SetActive(false);
 		Init();

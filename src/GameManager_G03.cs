@@ -430,6 +430,7 @@ public class GameManager_G03 : GameManager {
     private void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartAnime.SetActive(false);
 

@@ -269,6 +269,7 @@ public class GameManager_G05 : GameManager {
     void FinishAnimation() {
 		player.SetActive(true);
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

@@ -377,8 +377,8 @@ public class GameManager_P01 : GameManager
 			Life02.SetActive (false);
 		}
 		// At zero lives the round ends at once, even with time left, and the score so far is
-		// passed on as the result.
-		if(Hp <= 0)
+		// passed on as the result; a round already over is not ended twice.
+		if(Hp <= 0 && gameMode != GAME_MODE.GAMEOVER)
 		{
 			Life01.SetActive (false);
 			gameMode = GAME_MODE.GAMEOVER;
@@ -722,6 +722,7 @@ public class GameManager_P01 : GameManager
 	void FinishAnimation()
 	{
 		ScoreText.SetActive(true);
+		TimerText.SetActive(true);
 		BackButton.SetActive(true);
 		StartText.SetActive(false);
 		CanvasGame.SetActive (true);

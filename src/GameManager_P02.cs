@@ -218,7 +218,7 @@ public class GameManager_P02 : GameManager
         }
         
         //  スコア表示
-        if(Score > 0){
+        if(Score >= 0){
             ScoreText.GetComponent<Text>().text = "" + Score;
         }
 
@@ -258,6 +258,7 @@ public class GameManager_P02 : GameManager
     private void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

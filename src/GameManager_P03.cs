@@ -279,7 +279,7 @@ public class GameManager_P03 : GameManager
     {
         CanvasUI.SetActive(true);
         // The back button, score and timer stay hidden during the start sequence; FinishAnimation
-        // shows all but the timer again.
+        // shows them again.
         BackButton.SetActive(false);
         ScoreText.SetActive(false);
         TimerText.SetActive(false);
@@ -306,6 +306,7 @@ public class GameManager_P03 : GameManager
     {
         player.SetActive(true);
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

@@ -449,6 +449,7 @@ public class GameManager_P05 : GameManager
     private void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         Init();

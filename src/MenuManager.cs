@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using System.IO;
+using System.Collections.Generic;
 
 /// <summary>
 /// Collection screen for two modes (gohan and pan): items per stage, four result frames, and saved
@@ -96,6 +97,8 @@ public class MenuManager : MonoBehaviour {
 
 	public Sprite henshin_no;
 	public Sprite henshin_back;
+	// The pictures loaded for the page on show; the next refresh destroys them before it loads.
+	List<Sprite> customImgs = new List<Sprite> ();
 
 
 
@@ -254,6 +257,7 @@ public class MenuManager : MonoBehaviour {
 		//texture2dをFitで入ってるから容器と画像のアスペクトを変えていない限りは無理やりアスペクトを変えずに貼り付ける処理しなくていいよ
 		//pos,size,pivot
 		Sprite img = Sprite.Create (texture2d, new Rect (0, 0, texture2d.width, texture2d.height), new Vector2 (0.5f, 0.5f));
+		customImgs.Add (img);
 		return img;
 	}
 
@@ -264,6 +268,11 @@ public class MenuManager : MonoBehaviour {
 	/// 5, 4 and 3. This assumes the files are numbered 1 to all with no gaps.
 	/// </summary>
 	private void CurrentHenshinPageShow(int all,int Imgcount){
+		foreach (Sprite old in customImgs) {
+			Destroy (old.texture);
+			Destroy (old);
+		}
+		customImgs.Clear ();
 		int custom_n = all - current_custom_page * 4;
 		// With zero pictures, every frame is hidden as well as its picture and button.
 		if (Imgcount == 0) {

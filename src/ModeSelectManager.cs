@@ -32,8 +32,7 @@ public class ModeSelectManager : MonoBehaviour
             PanButton.GetComponent<Image>().color = new Color(100f / 255f, 100f / 255f, 100f / 255f, 200f / 255f);
         }
 
-        // Looked up by tag and may be missing. The select handlers use this field without a null
-        // check.
+        // Looked up by tag and may be missing, so every sound call checks it first.
         SoundManager = GameObject.FindGameObjectWithTag("Sound");
         if (SoundManager != null)
         {
@@ -50,14 +49,20 @@ public class ModeSelectManager : MonoBehaviour
     // もどるボタン
     public void PushBackSelectButton()
     {
-        GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         SceneManager.LoadScene("TitleScene");
     }
 
     // メニューボタン
     public void PushMenuSelectButton()
     {
-        GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         // Value 2 tells the menu scene how to come back from here. The stage select screen uses 0.
         MainController.collection_back_type = 2;
         SceneManager.LoadScene("MenuScene");
@@ -72,7 +77,10 @@ public class ModeSelectManager : MonoBehaviour
         {
             // Only reached when the side is cleared, so the flag check must stay ahead of the
             // sound and scene load.
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
 
             Debug.Log("ごはんモード");
             MainController.isModeGohan = true;
@@ -88,7 +96,10 @@ public class ModeSelectManager : MonoBehaviour
     {
         if(MainController.PanClearStory)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
 
             Debug.Log("パンモード");
             MainController.isModeGohan = false;

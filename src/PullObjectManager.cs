@@ -249,7 +249,8 @@ public class PullObjectManager : MonoBehaviour
     void OnBeginDrag(PointerEventData data)
     {
         //動いているとき引っ張れないようにする
-        if (this.isDraging || this.isMoving)
+        // Nor while a hit or stall waits for SetReady: Check stays set until the result is posted.
+        if (this.isDraging || this.isMoving || this.Check)
         {
             return;
         }

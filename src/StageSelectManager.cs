@@ -366,8 +366,8 @@ public class StageSelectManager : MonoBehaviour
 
         Debug.Log("チャレンジモード：ごはん");
         MainController.isModeGohan = true;
-        CanvasGohanStage.SetActive(true);
-        CanvasPanStage.SetActive(false);
+        // Reads this side's progress and redraws the screen for it, as on entry.
+        Start();
     }
 
     // パンボタン
@@ -377,7 +377,6 @@ public class StageSelectManager : MonoBehaviour
 
         Debug.Log("チャレンジモード：パン");
         MainController.isModeGohan = false;
-        CanvasGohanStage.SetActive(false);
-        CanvasPanStage.SetActive(true);
+        Start();
     }
 }

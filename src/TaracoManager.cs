@@ -40,6 +40,9 @@ public class TaracoManager : MonoBehaviour {
 
     private bool isHiting;
 
+    // A tap seen in Update, kept for the next fixed step, which may come a frame later.
+    private bool isTapped;
+
     // Use this for initialization
     void Start () {
         //コンポーネント取得
@@ -52,6 +55,10 @@ public class TaracoManager : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
+        if (Input.GetMouseButtonDown(0))
+        {
+            isTapped = true;
+        }
     }
 
     /// <summary>
@@ -103,7 +110,7 @@ public class TaracoManager : MonoBehaviour {
 
         /*------クリック-------*/
         //ボタンが押された時ジャンプ力を与える（地面についていたら//パターンを変える//歯車上におりたかったら地面
-        else if (Input.GetMouseButtonDown(0) && canJump)
+        else if (isTapped && canJump)
         {
             this.gameManager.GetComponent<GameManager_G04>().TaracoJump();
             isLongTapStart = true;
@@ -121,6 +128,7 @@ public class TaracoManager : MonoBehaviour {
             // after a hit froze all position.
             this.rbody.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
         }
+        isTapped = false;
         // The two run faces swap every 0.5 s of grounded time. Time.deltaTime inside FixedUpdate
         // returns the fixed step.
         if (canJump)
@@ -277,13 +285,17 @@ public class TaracoManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Any trigger exit resets the collider and constraints, whatever the other object's tag.
+    /// Any trigger exit resets the collider, whatever the other object's tag, and the constraints
+    /// unless the hold lift is running, which keeps every position frozen until it ends.
     /// </summary>
     private void OnTriggerExit2D(Collider2D col)
     {
         Debug.Log("リセット");
         this.gameObject.GetComponent<BoxCollider2D>().isTrigger = false;
-        this.rbody.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
+        if (!isLongTapStart)
+        {
+            this.rbody.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
+        }
     }
 
 }

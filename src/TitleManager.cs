@@ -99,7 +99,10 @@ public class TitleManager : MonoBehaviour
 
     public void Select_OtherApps()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         string url = "https://apps.example";
 
@@ -112,7 +115,10 @@ public class TitleManager : MonoBehaviour
     public void Select_Setting()
     {
 
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Debug.Log("設定");
         // Toggle, then save and apply. Only BGM is stopped here, and sound effects are not gated
@@ -123,21 +129,30 @@ public class TitleManager : MonoBehaviour
             SoundButton.GetComponent<Image>().sprite = Sound_OFF;
             PlayerPrefs.SetInt("SoundState", 1);
 
-            SoundManager.GetComponent<SoundManager>().StopBGM();
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().StopBGM();
+            }
         }
         else
         {
             isSoundOn = true;
             PlayerPrefs.SetInt("SoundState", 0);
             SoundButton.GetComponent<Image>().sprite = Sound_ON;
-            SoundManager.GetComponent<SoundManager>().PlayBGM(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlayBGM(1);
+            }
         }
     }
 
     //　ごはんモードボタン
     public void SelectMode_Gohan()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Debug.Log("ごはんモード");
         MainController.isModeGohan = true;
@@ -148,7 +163,10 @@ public class TitleManager : MonoBehaviour
     //　パンモードボタン
     public void SelectMode_Pan()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Debug.Log("パンモード");
         MainController.isModeGohan = false;
@@ -161,7 +179,10 @@ public class TitleManager : MonoBehaviour
     {
         if (MainController.PanClearStory || MainController.GohanClearStory)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
 
             Debug.Log("チャレンジモード");
             MainController.isChallengeMode = true;

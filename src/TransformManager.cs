@@ -60,7 +60,8 @@ public class TransformManager : MonoBehaviour
 
     void Start()
     {
-        // The BGM call is skipped when no object tagged "Sound" exists.
+        // The BGM call, and each sound effect later, is skipped when no object tagged "Sound"
+        // exists.
         SoundManager = GameObject.FindGameObjectWithTag("Sound");
 
         if(SoundManager!=null)
@@ -101,7 +102,10 @@ public class TransformManager : MonoBehaviour
 
     public void StartTransform()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if(SoundManager!=null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         if(MainController.isModeGohan)
         {
@@ -206,7 +210,10 @@ public class TransformManager : MonoBehaviour
                 else
                 {
 
-                    SoundManager.GetComponent<SoundManager>().PlaySE(28);
+                    if(SoundManager!=null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(28);
+                    }
                  for (int k = 0; k < putObjects.Count; k++)
                     {
                         if (putObjects[k]==null)
@@ -454,7 +461,10 @@ public class TransformManager : MonoBehaviour
         // isLoading blocks a second scroll until LoadFlameItems has finished refreshing the strip.
         if(!isLoading)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if(SoundManager!=null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
             isLoading = true;
             current_Position -= 1;
             if(current_Position<0)
@@ -475,7 +485,10 @@ public class TransformManager : MonoBehaviour
 
         if(!isLoading)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if(SoundManager!=null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
             isLoading = true;
             // The clamp at 15 keeps the last slot at index 19.
             current_Position +=1;
@@ -500,7 +513,10 @@ public class TransformManager : MonoBehaviour
         {
             MainController.ending_type = CheckResult();
 
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if(SoundManager!=null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
         
             // These are hidden before the capture starts so they do not appear in the saved image.
             // CaptureFinish turns the background back on.

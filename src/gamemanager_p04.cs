@@ -567,34 +567,45 @@ public class GameManager_P04 : GameManager
 
         SoundManager.GetComponent<SoundManager>().PlaySE(36);
 
+        // Where each card ends up. Tweens move nothing until later, so the swaps trade these
+        // spots rather than the cards' current positions.
+        Vector3[] spots = new Vector3[max_card];
+        for (int k = 0; k < max_card; k++)
+        {
+            spots[k] = cards[k].GetComponent<Transform>().localPosition;
+        }
+
         //カードをシャッフル
         for (int k = 0; k < max_card; k++)
         {
             // The partner index includes k itself and repeats are allowed, so a card can be
-            // swapped several times in one pass. Every tween reads localPosition at the moment it
-            // is built, and earlier tweens have not moved anything yet, so each swap uses the
-            // positions from before the shuffle.
+            // swapped several times in one pass. Each swap starts from the spots the earlier swaps
+            // left, and the later tween on a card wins, so every card ends on a spot of its own.
             int i = Random.Range(0, max_card);
             Transform card01 = cards[k].GetComponent<Transform>();
             Transform card02 = cards[i].GetComponent<Transform>();
+            Vector3 spot01 = spots[k];
+            Vector3 spot02 = spots[i];
 
             // First leg swings card k outward (x and y scaled by 1.5) before landing on card i's
             // spot; waypoint02 mirrors it, so the two cards trade places. When i equals k, both
-            // tweens target the same card and it returns to where it started.
+            // tweens target the same card and it keeps its spot.
             Vector3[] waypoint01 =
             {
-                new Vector3(card01.localPosition.x*1.5f, card02.localPosition.y*1.5f, card01.localPosition.z),
-                new Vector3(card02.localPosition.x, card02.localPosition.y, card02.localPosition.z),
+                new Vector3(spot01.x*1.5f, spot02.y*1.5f, spot01.z),
+                new Vector3(spot02.x, spot02.y, spot02.z),
             };
 
             Vector3[] waypoint02 =
             {
-                new Vector3(card02.localPosition.x*1.5f, card01.localPosition.y*1.5f, card02.localPosition.z),
-                new Vector3(card01.localPosition.x, card01.localPosition.y, card01.localPosition.z),
+                new Vector3(spot02.x*1.5f, spot01.y*1.5f, spot02.z),
+                new Vector3(spot01.x, spot01.y, spot01.z),
             };
 
             card02.DOLocalPath(waypoint02, 1.5f, PathType.CatmullRom).SetEase(Ease.OutQuad);
             card01.DOLocalPath(waypoint01, 1.5f, PathType.CatmullRom).SetEase(Ease.OutQuad);
+            spots[k] = spot02;
+            spots[i] = spot01;
         }
 
         // Input stays blocked for 2 seconds, longer than the 1.5 second tweens, so a tap cannot
@@ -662,6 +673,7 @@ public class GameManager_P04 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

@@ -185,14 +185,23 @@ namespace GohanPan.Tests
             Assert.False(p.Active("card01"));
             Assert.False(p.Active("card06"));
 
-            // A burnt card turns back and the deck shuffles; taps wait until the shuffle ends.
-            p.Do("click card04", "wait 1.05");
-            Assert.True(p.Saw("effect SE_PS5_3"));
+            // A burnt card turns back and the deck shuffles: each card ends on a spot of its own,
+            // and taps wait until the shuffle ends.
+            p.Do("click card04");
+            Vector3[] spots = null;
+            while (!p.Saw("effect SE_PS5_3"))
+            {
+                spots = gm.cards.Take(10).Select(c => c.transform.localPosition).ToArray();
+                Engine.Step();
+            }
+            for (int f = 1; f < 90; f++) Engine.Step();
+            foreach (Vector3 spot in spots)
+                Assert.Single(gm.cards.Take(10), c => (c.transform.localPosition - spot).magnitude < 0.05f);
             int Open() => gm.cards.Count(c => c.GetComponent<CardMoving>().isOpen);
-            p.Do("click card02", "wait 0.7");
+            p.Do("click card02", "wait 0.2");
             Assert.Equal(0, Open());
-            p.Do("wait 1.5", "click card02", "wait 0.7");
-            Assert.Equal(1, Open()); // the card under the finger; shuffled cards may lie on one another
+            p.Do("wait 0.5", "click card02", "wait 0.7");
+            Assert.Equal(1, Open());
 
             Assert.True(p.Until(() => p.Saw("ResultScene"), 65));
             Assert.Equal(new[] { 4 }, MainController.getcards);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace GohanPan.Tests
@@ -123,6 +124,36 @@ namespace GohanPan.Tests
             Assert.Equal(0, p.Pref("SPECIAL_G"));
             p.Do("tap PushBackSelectButton");
             Assert.Equal("ModeSelectScene", p.Scene);
+        }
+
+        [Fact]
+        public void SwitchingSideOnStageSelectShowsThatSidesProgress()
+        {
+            using var p = new Play();
+            p.With("TitleScene", ("CLEAR_G", 2), ("CLEAR_P", 0));
+            p.Do("tap SelectMode_Gohan", "tap SelectGameMode_Pan");
+            Assert.True(p.Active("CanvasPanStage"));
+            Assert.Equal("Back_Pan", p.SpriteOf("BackImage"));
+            for (int i = 1; i <= 5; i++) Assert.Equal(i > 1, p.Dimmed("pan_stageButtons_" + i));
+            p.Do("tap PushStageSelectButton 3");
+            Assert.Equal("SelectStageScene", p.Scene);
+            p.Do("tap SelectGameMode_Gohan", "tap PushStageSelectButton 3");
+            Assert.Equal("GohanStage03", p.Scene);
+        }
+
+        [Fact]
+        public void TitleModeSelectAndTransformAnswerWithoutASoundObject()
+        {
+            using var p = new Play();
+            PlayerPrefs.SetInt("ClearStory_G", 1);
+            p.Do("load TitleScene");
+            UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("Sound"));
+            p.Do("load TitleScene", "tap Select_Setting");
+            Assert.Equal(1, p.Pref("SoundState"));
+            p.Do("tap SelectMode_Challenge", "tap SelectMode_Gohan");
+            Assert.Equal("SelectStageScene", p.Scene);
+            p.Do("load TransformScene", "tap StartTransform");
+            Assert.True(p.Active("CanvasTransform"));
         }
 
         [Fact]

@@ -95,13 +95,15 @@ namespace GohanPan.Tests
             p.Do("wait 0.2");
             GameObject held = Pieces().Single();
             Assert.True(held.GetComponent<Rigidbody2D>().isKinematic);
-            Assert.Equal(4.1f, held.transform.position.y, 2);
+            Assert.Equal(4f, held.transform.position.y, 2);
             p.Do("tap Rotate");
             Assert.Equal(330f, held.transform.eulerAngles.z, 1);
 
             p.Do("press " + p.At(0, 1), "move " + p.At(0.1f, 0), "release", "release", "wait 0.5");
             Assert.False(held.GetComponent<Rigidbody2D>().isKinematic);
             Assert.Single(Pieces()); // the next piece waits until this one has settled
+            p.Do("tap Rotate"); // nothing is held: the released piece keeps its angle
+            Assert.Equal(330f, held.transform.eulerAngles.z, 1);
             p.Do("wait 2");
             Assert.True(held.transform.position.y < -2f && held.transform.position.y > -2.75f);
             Assert.Equal(2, Pieces().Length);
@@ -126,6 +128,27 @@ namespace GohanPan.Tests
         }
 
         [Fact]
+        public void Rice3CameraClimbsWithTheStackAndComesBackWhenTimeRunsOut()
+        {
+            using var p = new Play(1);
+            p.Stage(true, 3);
+            p.StartPlay();
+            var gm = p.Script<GameManager_G01>();
+            Transform camera = Camera.main.transform;
+            while (gm.pivotHeight == 4f && p.Scene == "GohanStage03")
+            {
+                float top = Pieces().Where(o => !o.GetComponent<Rigidbody2D>().isKinematic).Select(o => o.transform.position.y).DefaultIfEmpty(-3).Max();
+                p.Do("wait 0.3", "press " + p.At(0, top + 1.2f), "release", "wait 2.2");
+            }
+            Assert.True(camera.localPosition.y > 0);
+            // At the end it scrolls back down to the base and keeps its depth.
+            Assert.True(p.Until(() => camera.localPosition.y <= 0 && !gm.isGameOverCameraMove, 60));
+            Assert.Equal(new Vector3(0, 0, -10), camera.localPosition);
+            Assert.True(p.Until(() => p.Scene == "ResultScene", 1.1));
+            Assert.Equal(GameManager_G01.objNum, MainController.resultScore);
+        }
+
+        [Fact]
         public void Rice4RunnerJumpsObstaclesAndHitsCostLives()
         {
             using var p = new Play(4);
@@ -143,13 +166,19 @@ namespace GohanPan.Tests
             Assert.True(p.Until(() => gm.Hp == 2 || !first, 8));
             Assert.Equal(2, gm.Hp);
             Assert.False(p.Active("Life03"));
+            // A jump at once rises out of the passing block: leaving it does not hand the lift
+            // back to gravity.
+            p.Do("press 540 960", "wait 0.5");
+            Assert.True(runner.transform.position.y > 2.5f);
+            Assert.Equal(RigidbodyConstraints2D.FreezePosition, runner.GetComponent<Rigidbody2D>().constraints);
+            p.Do("release");
 
             // Held from just before the next block, the jump rises over it: 5 points once it is
             // passed, 10 for each landing on a rice block.
-            p.Do("wait 1.1");
+            Assert.True(p.Until(() => runner.transform.position.y < 0.55f, 2));
             BillMoving block = null;
             Assert.True(p.Until(() => (block = Next()) != null && block.transform.position.x - runner.transform.position.x > 1.3f, 4));
-            Assert.True(p.Until(() => block.transform.position.x - runner.transform.position.x < 1.15f, 4));
+            Assert.True(p.Until(() => block.transform.position.x - runner.transform.position.x < 1.2f, 4));
             int score = p.Score<GameManager_G04>(), lines = p.Lines.Count;
             p.Do("press 540 960", "wait 0.8");
             Assert.True(runner.transform.position.y > 2.2f);
@@ -187,8 +216,13 @@ namespace GohanPan.Tests
             // A drag while it moves is ignored.
             p.Do("press 540 480", "move 540 300", "release");
             Assert.True(p.Until(() => p.SpriteOf("Hantei") == "Maru" && p.Active("Hantei"), 3));
+            // So is one while the hit waits to be counted.
+            Vector3 hit = ball.transform.position;
+            p.Do("press " + p.At(hit.x, hit.y), "move " + p.At(hit.x, hit.y - 1), "release");
+            Assert.False(ball.isMoving);
             p.Do("wait 1.1");
             Assert.Equal(1, p.Score<GameManager_G03>());
+            Assert.Equal(3, gm.Hp);
 
             // Flung sideways it leaves the area: a cross and one life.
             p.Do("wait 0.2");

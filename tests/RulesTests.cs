@@ -86,6 +86,35 @@ namespace GohanPan.Tests
         }
 
         [Fact]
+        public void EveryStageShowsItsCountdownOncePlayBegins()
+        {
+            using var p = new Play();
+            foreach (bool gohan in new[] { false, true })
+                for (int stage = 1; stage <= 5; stage++)
+                {
+                    p.Stage(gohan, stage);
+                    p.StartPlay();
+                    Assert.True(p.Active("TimerText"), (gohan ? "rice " : "bread ") + stage);
+                    Assert.Equal("60", p.TextOf("TimerText"));
+                }
+        }
+
+        [Fact]
+        public void BreadOneScoreTextFollowsATaracoHitDownToZero()
+        {
+            using var p = new Play();
+            p.Stage(false, 1);
+            p.StartPlay();
+            var gm = p.Script<GameManager_P02>();
+            gm.GetFloat(20);
+            p.Do("wait 0.1");
+            Assert.Equal("20", p.TextOf("ScoreText"));
+            gm.HitTaraco();
+            p.Do("wait 0.1");
+            Assert.Equal("0", p.TextOf("ScoreText"));
+        }
+
+        [Fact]
         public void ChallengeModeStartsAtOnceWithFewerLives()
         {
             using var p = new Play();

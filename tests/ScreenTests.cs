@@ -226,9 +226,11 @@ namespace GohanPan.Tests
             Assert.True(p.Active("Henshin_Right"));
             Assert.Equal(50, p.Get<Image>("Henshin_Img01").sprite.texture.width);
             Assert.Equal(20, p.Get<Image>("Henshin_Img04").sprite.texture.width);
+            Sprite shown = p.Get<Image>("Henshin_Img04").sprite;
             p.Do("tap HenshinRight");
             Assert.Equal(1, p.Script<MenuManager>().current_custom_page);
             Assert.Equal(10, p.Get<Image>("Henshin_Img01").sprite.texture.width);
+            Assert.True(shown == null && shown.texture == null); // the page before is released
             Assert.False(p.Active("Henshin_Img02"));
             p.Do("tap HenshinRight");
             Assert.Equal(1, p.Script<MenuManager>().current_custom_page);
