@@ -593,13 +593,13 @@ public class GameManager_P04 : GameManager
             Vector3[] waypoint01 =
             {
                 new Vector3(spot01.x*1.5f, spot02.y*1.5f, spot01.z),
-                new Vector3(spot02.x, spot02.y, spot02.z),
+                spot02,
             };
 
             Vector3[] waypoint02 =
             {
                 new Vector3(spot02.x*1.5f, spot01.y*1.5f, spot02.z),
-                new Vector3(spot01.x, spot01.y, spot01.z),
+                spot01,
             };
 
             card02.DOLocalPath(waypoint02, 1.5f, PathType.CatmullRom).SetEase(Ease.OutQuad);
