@@ -8,10 +8,6 @@ public class AdMobManager : MonoBehaviour
     private BannerView rectangleView;
     public static bool isInit = false;
 
-    public AdMobManager()
-    {
-    }
-
     /// <summary>
     /// The static flag lets only the first AdMobManager to start set up ads and survive scene
     /// loads. Later copies skip this block, so their banner fields stay null.

@@ -4,10 +4,6 @@ public class CopyObj : MonoBehaviour
 {
     public static bool isInit = false;
 
-    public CopyObj()
-    {
-    }
-
     /// <summary>
     /// The static flag keeps only the first CopyObj to start alive across scene loads. Later copies
     /// are left alone.

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class CustomCanvas : MonoBehaviour
 {
-    public CustomCanvas()
-    {
-    }
-
     private void Start()
     {
     }

@@ -90,10 +90,6 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     private int currentBGM;
 
-    public SoundManager()
-    {
-    }
-
     private void Start()
     {
         if (!isInit)
@@ -101,7 +97,7 @@ public class SoundManager : MonoBehaviour
             DontDestroyOnLoad(this);
             // This needs an AudioSource on the same GameObject. Without one, every play or stop
             // call fails.
-            this.BGMManager = base.gameObject.GetComponent<AudioSource>();
+            this.BGMManager = gameObject.GetComponent<AudioSource>();
             isInit = true;
         }
     }
