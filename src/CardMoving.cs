@@ -34,8 +34,7 @@ public class CardMoving : MonoBehaviour
     void Start()
     {
         // The first direction uses only the four moving values, so every card starts out moving.
-        int rd = Random.Range(0, 4);
-        movetype = rd;
+        movetype = Random.Range(0, 4);
     }
 
     void FixedUpdate()
@@ -48,8 +47,7 @@ public class CardMoving : MonoBehaviour
             if (timeleft <= 0.0)
             {
                 timeleft = 1f;
-                int rd = Random.Range(0, 6);
-                movetype = rd;
+                movetype = Random.Range(0, 6);
             }
 
             // Each step moves 0.01 units on both axes per physics step, so the card always travels

@@ -37,8 +37,7 @@ public class Corn : MonoBehaviour
                     timeleft = 1.0f;
                     // Picks a new direction every second; values 0..3 move diagonally and 4..11
                     // stand still, so a kernel rests two thirds of the time.
-                    int rand = UnityEngine.Random.Range(0,12);
-                    movetype = rand;
+                    movetype = UnityEngine.Random.Range(0,12);
                 }
 
                 if(movetype == 0){

@@ -90,7 +90,7 @@ public class GameManager_G02 : GameManager {
 
 		// Int overload of Random.Range excludes the upper bound, so this gives 0 to 5, matching
 		// the six paths in NoriMoving.
-		int falltype = (int)Random.Range(0,6);
+		int falltype = Random.Range(0,6);
 
 		Prefab.gameObject.SendMessage("setFallType",falltype);
 	}
@@ -105,7 +105,7 @@ public class GameManager_G02 : GameManager {
 			Prefab.gameObject.SendMessage("setFast",true);
 		}
 		// Only 0 to 2 here, so rice uses just the first three fall types of its mover.
-		int falltype = (int)Random.Range(0,3);
+		int falltype = Random.Range(0,3);
 
 		Prefab.gameObject.SendMessage("setFallType",falltype);
 	}
@@ -119,7 +119,7 @@ public class GameManager_G02 : GameManager {
 		if(Timer <= 30){
 			Prefab.gameObject.SendMessage("setFast",true);
 		}
-		int falltype = (int)Random.Range(0,3);
+		int falltype = Random.Range(0,3);
 
 		Prefab.gameObject.SendMessage("setFallType",falltype);
 	}

@@ -291,33 +291,27 @@ public class GameManager_G03 : GameManager {
         {
 
             case 0:
-                Vector3 p0 = new Vector3(253f, 608f, -172f);
-                obj01.gameObject.transform.localPosition = p0;
+                obj01.gameObject.transform.localPosition = new Vector3(253f, 608f, -172f);
                 break;
 
             case 1:
-                Vector3 p1 = new Vector3(-252, 608, -172);
-                obj01.gameObject.transform.localPosition = p1;
+                obj01.gameObject.transform.localPosition = new Vector3(-252, 608, -172);
                 break;
 
             case 2:
-                Vector3 p2 = new Vector3(402f, 149f, -172f);
-                obj01.gameObject.transform.localPosition = p2;
+                obj01.gameObject.transform.localPosition = new Vector3(402f, 149f, -172f);
                 break;
 
             case 3:
-                Vector3 p3 = new Vector3(26, 551, -172);
-                obj01.gameObject.transform.localPosition = p3;
+                obj01.gameObject.transform.localPosition = new Vector3(26, 551, -172);
                 break;
 
             case 4:
-                Vector3 p4 = new Vector3(-173, 352, -172);
-                obj01.gameObject.transform.localPosition = p4;
+                obj01.gameObject.transform.localPosition = new Vector3(-173, 352, -172);
                 break;
 
             case 5:
-                Vector3 p5 = new Vector3(274, 487, -172);
-                obj01.gameObject.transform.localPosition = p5;
+                obj01.gameObject.transform.localPosition = new Vector3(274, 487, -172);
                 break;
         }
     }
@@ -366,33 +360,27 @@ public class GameManager_G03 : GameManager {
         {
 
             case 0:
-                Vector3 p0 = new Vector3(253f, 608f, -172f);
-                obj01.gameObject.transform.localPosition = p0;
+                obj01.gameObject.transform.localPosition = new Vector3(253f, 608f, -172f);
                 break;
 
             case 1:
-                Vector3 p1 = new Vector3(-252, 608, -172);
-                obj01.gameObject.transform.localPosition = p1;
+                obj01.gameObject.transform.localPosition = new Vector3(-252, 608, -172);
                 break;
 
             case 2:
-                Vector3 p2 = new Vector3(402f, 149f, -172f);
-                obj01.gameObject.transform.localPosition = p2;
+                obj01.gameObject.transform.localPosition = new Vector3(402f, 149f, -172f);
                 break;
 
             case 3:
-                Vector3 p3 = new Vector3(26, 551, -172);
-                obj01.gameObject.transform.localPosition = p3;
+                obj01.gameObject.transform.localPosition = new Vector3(26, 551, -172);
                 break;
 
             case 4:
-                Vector3 p4 = new Vector3(-173, 352, -172);
-                obj01.gameObject.transform.localPosition = p4;
+                obj01.gameObject.transform.localPosition = new Vector3(-173, 352, -172);
                 break;
 
             case 5:
-                Vector3 p5 = new Vector3(274, 487, -172);
-                obj01.gameObject.transform.localPosition = p5;
+                obj01.gameObject.transform.localPosition = new Vector3(274, 487, -172);
                 break;
         }
 

@@ -46,7 +46,7 @@ public class PullObjectManager : MonoBehaviour
         this.rigidBodyCache = GetComponent<Rigidbody2D>();
 
         var trigger = gameObject.AddComponent<EventTrigger>();
-        trigger.triggers = new System.Collections.Generic.List<EventTrigger.Entry>();
+        trigger.triggers = new List<EventTrigger.Entry>();
 
         var begin_entry = new EventTrigger.Entry();
         begin_entry.eventID = EventTriggerType.BeginDrag;

@@ -547,11 +547,8 @@ public class TransformManager : MonoBehaviour
     /// </summary>
     int CheckResult()
     {
-        int type = 0;
-
         if(isWin())
         {
-            type = 1;
             Debug.Log("勝ち！");
             if(MainController.isModeGohan)
             {
@@ -564,12 +561,11 @@ public class TransformManager : MonoBehaviour
                 PlayerPrefs.SetInt("WIN_P_NEW", 0);
             }
 
-            return type;
+            return 1;
          }
         
         if(isLose())
         {
-            type = 3;
             Debug.Log("負け");
             if(MainController.isModeGohan)
             {
@@ -581,7 +577,7 @@ public class TransformManager : MonoBehaviour
                 PlayerPrefs.SetInt("LOSE_P", 1);
                 PlayerPrefs.SetInt("LOSE_P_NEW", 0);
             }
-            return type;
+            return 3;
         }
 
 
@@ -596,8 +592,7 @@ public class TransformManager : MonoBehaviour
             PlayerPrefs.SetInt("DRAW_P", 1);
             PlayerPrefs.SetInt("DRAW_P_NEW", 0);
         }
-        type = 2;
-        return type;
+        return 2;
     }
 
     bool isWin()
