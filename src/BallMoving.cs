@@ -42,7 +42,7 @@ public class BallMoving : MonoBehaviour
 
         // falltype is read in Start, so setFallType must be called before Start runs, right after
         // instantiation, to take effect.
-        if(falltype == 2)
+        if(falltype == (int)FALL_TYPE.CATCH)
         {
             // For type 2, two of five results rise straight and three follow a tween path of two,
             // three or seven points.
