@@ -490,12 +490,12 @@ public class GameManager_G01 : GameManager
 
         // Integer truncation of both terms. Example: camera y 5.7 and half-height 2.4 give 5 - 2 =
         // 3.
-        int a = (int)cameraController.GetComponent<Transform>().localPosition.y - (int)(cameraController.GetComponent<SpriteRenderer>().bounds.size.y / 2);
+        int cameraBottom = (int)cameraController.GetComponent<Transform>().localPosition.y - (int)(cameraController.GetComponent<SpriteRenderer>().bounds.size.y / 2);
 
         for (int i = 0; i < set_objects.Count; i++)
         {
 
-            if (set_objects[i].GetComponent<Transform>().localPosition.y > a)
+            if (set_objects[i].GetComponent<Transform>().localPosition.y > cameraBottom)
             {
                 Debug.Log("カメラに触れている");
                 return false;

@@ -131,9 +131,9 @@ public class GameManager_P03 : GameManager
     {
         SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.FALL_SOUND);
         // A value from 0 to 9; 0, 1 and 2 give an apple, so about 3 in 10 throws are apples.
-        int GameMode = Random.Range(0, 10);
+        int rand = Random.Range(0, 10);
 
-        if (GameMode < 3)
+        if (rand < 3)
         {
             GameObject ball = Instantiate(applePrefab, new Vector3(0, 0, 0), Quaternion.identity);
 

@@ -118,23 +118,23 @@ public class GameManager_P04 : GameManager
     //残り時間が0になったら
     private void checkFinishCards()
     {
-        List<int> tmp = new List<int>();
+        List<int> finishTypes = new List<int>();
         for (int i = 0; i < max_card; i++)
         {
             if (cards[i].GetComponent<CardMoving>().isFinish)
             {
-                bool flg = false;
-                for (int j = 0; j < tmp.Count; j++)
+                bool isListed = false;
+                for (int j = 0; j < finishTypes.Count; j++)
                 {
-                    if (tmp[j] == cards[i].GetComponent<CardMoving>().cardtype)
+                    if (finishTypes[j] == cards[i].GetComponent<CardMoving>().cardtype)
                     {
-                        flg = true;
+                        isListed = true;
                     }
                 }
 
-                if (!flg)
+                if (!isListed)
                 {
-                    tmp.Add(cards[i].GetComponent<CardMoving>().cardtype);
+                    finishTypes.Add(cards[i].GetComponent<CardMoving>().cardtype);
                 }
             }
 
@@ -144,30 +144,30 @@ public class GameManager_P04 : GameManager
             // 4 and 9 are the number of distinct pair types in the 10-card and 20-card decks.
             // Finding them all clears the carried list, so a continued run starts with the full
             // deck.
-            if (tmp.Count == 4) { 
+            if (finishTypes.Count == 4) { 
                 MainController.getcards = new List<int>(); //合格
 
             } else { 
                 // Matched types carry over to the next session, where setgetCards hides those
                 // cards again.
-                MainController.getcards = tmp;
+                MainController.getcards = finishTypes;
             }
         }
         else
         {
-            if (tmp.Count == 9)
+            if (finishTypes.Count == 9)
             {
                 MainController.getcards = new List<int>(); //合格
 
             }
             else
             {
-                MainController.getcards = tmp;
+                MainController.getcards = finishTypes;
             }
         }
         
 
-        Debug.Log("count:"+ tmp.Count);
+        Debug.Log("count:"+ finishTypes.Count);
     }
 
 
@@ -421,8 +421,8 @@ public class GameManager_P04 : GameManager
         {
 
             //同じカードか調べる
-            int num = 0;
-            int idx = 0;
+            int firstType = 0;
+            int firstIndex = 0;
             
             //焦げカードがあるか
             bool check = false;
@@ -430,16 +430,16 @@ public class GameManager_P04 : GameManager
             //成功したかどうか
             bool suc = false;
 
-            // Pairs the first open non-burnt card (num, idx) with a later open card. Card types 1
-            // to 9 are all non-zero, so num > 0 means the first card has been picked. Type 99
-            // marks a burnt card and never counts as a match.
+            // Pairs the first open non-burnt card (firstType, firstIndex) with a later open card.
+            // Card types 1 to 9 are all non-zero, so firstType > 0 means the first card has been
+            // picked. Type 99 marks a burnt card and never counts as a match.
             for (int i=0;i< max_card;i++)
             {
                 if (cards[i].GetComponent<CardMoving>().isOpen)
                 {
-                    if (num > 0)
+                    if (firstType > 0)
                     {
-                        if (num == cards[i].GetComponent<CardMoving>().cardtype)
+                        if (firstType == cards[i].GetComponent<CardMoving>().cardtype)
                         {
                             Debug.Log("成功！");
                             suc = true;
@@ -447,16 +447,16 @@ public class GameManager_P04 : GameManager
                             cards[i].GetComponent<CardMoving>().isFinish = true;
                             cards[i].GetComponent<CardMoving>().isOpen = false;
 
-                            cards[idx].GetComponent<CardMoving>().isFinish = true;
-                            cards[idx].GetComponent<CardMoving>().isOpen = false;
+                            cards[firstIndex].GetComponent<CardMoving>().isFinish = true;
+                            cards[firstIndex].GetComponent<CardMoving>().isOpen = false;
 
                             Maru01.transform.localPosition = cards[i].transform.localPosition;
-                            Maru02.transform.localPosition = cards[idx].transform.localPosition;
+                            Maru02.transform.localPosition = cards[firstIndex].transform.localPosition;
 
                             Maru01.SetActive(true);
                             Maru02.SetActive(true);
 
-                            StartCoroutine(MaruAnimation(2.0f,i,idx));
+                            StartCoroutine(MaruAnimation(2.0f,i,firstIndex));
 
                             break;
                         }
@@ -475,8 +475,8 @@ public class GameManager_P04 : GameManager
                     {
                         if (cards[i].GetComponent<CardMoving>().cardtype != 99) //焦げカードじゃなかった場合
                         {
-                            num = cards[i].GetComponent<CardMoving>().cardtype;
-                            idx = i;
+                            firstType = cards[i].GetComponent<CardMoving>().cardtype;
+                            firstIndex = i;
                         }
                         else
                         {
@@ -629,16 +629,16 @@ public class GameManager_P04 : GameManager
             return false;
         }
 
-        int num = 0; //2以上ならカード2枚を開いている判定
+        int openCount = 0; //2以上ならカード2枚を開いている判定
         for (int i = 0; i < max_card; i++)
         {
             if (cards[i].GetComponent<CardMoving>().isOpen)
             {
-                num++;
+                openCount++;
             }
         }
 
-        if (num >= 2)
+        if (openCount >= 2)
         {
             return true;
         }

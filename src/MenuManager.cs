@@ -858,17 +858,17 @@ public class MenuManager : MonoBehaviour {
 		}
 
 
-		int a = 0;
+		int custom_count = 0;
 		if(isModeGohan){
-			a = PlayerPrefs.GetInt ("CUSTOM_G", 0);
+			custom_count = PlayerPrefs.GetInt ("CUSTOM_G", 0);
 		}else{
-			a = PlayerPrefs.GetInt ("CUSTOM_P", 0);
+			custom_count = PlayerPrefs.GetInt ("CUSTOM_P", 0);
 		}
 
 		// Checks that the previous page has at least one picture. For example, 8 pictures on page
 		// 1 gives 8 - 0 = 8, which is greater than 0.
-		int b = a - 4 * (current_custom_page - 1);
-		if(b>0){
+		int n_customs = custom_count - 4 * (current_custom_page - 1);
+		if(n_customs>0){
 			current_custom_page = current_custom_page - 1;
 			SetHenshin ();
 		}else{
@@ -886,18 +886,18 @@ public class MenuManager : MonoBehaviour {
 		}
 
 		//⺟数ー４＊(今+1＞0なら、またはやめる）
-		int a = 0;
+		int custom_count = 0;
 		if(isModeGohan){
-			a = PlayerPrefs.GetInt ("CUSTOM_G", 0);
+			custom_count = PlayerPrefs.GetInt ("CUSTOM_G", 0);
 		}else{
-			a = PlayerPrefs.GetInt ("CUSTOM_P", 0);
+			custom_count = PlayerPrefs.GetInt ("CUSTOM_P", 0);
 		}
 
 		// Moves right only when the next page holds at least one picture. With 8 pictures on page
 		// 1, 8 - 4*2 = 0, so there is no move. With 9 pictures, the remainder is 1, so the page
 		// moves.
-		int b = a - 4 * (current_custom_page + 1);
-		if(b>0){
+		int n_customs = custom_count - 4 * (current_custom_page + 1);
+		if(n_customs>0){
 			current_custom_page = current_custom_page + 1;
 			SetHenshin ();
 		}else{

@@ -307,8 +307,8 @@ public class PullObjectManager : MonoBehaviour
         //移動終了
         Debug.Log("7:" + data.position.x);
         Debug.Log("7:" + data.position.y);
-        float height = 0.05f;
-        Move(-drag * height);
+        float pullPower = 0.05f;
+        Move(-drag * pullPower);
     }
 
     //移動する

@@ -175,11 +175,11 @@ public class TransformManager : MonoBehaviour
                 isMoving = false;
                 if (!PutAreaCheck(movepos))
                 {
-                    int mo = moveObj.GetComponent<MovingObject>().item_id;
+                    int item_id = moveObj.GetComponent<MovingObject>().item_id;
                     Destroy(moveObj);
                     for (int k = 0; k < putObjects.Count; k++)
                     {
-                        if (putObjects[k].GetComponent<MovingObject>().item_id == mo
+                        if (putObjects[k].GetComponent<MovingObject>().item_id == item_id
                             ||putObjects[k]==null)
                         {
                             putObjects.Remove(putObjects[k]);
@@ -223,12 +223,12 @@ public class TransformManager : MonoBehaviour
                     }
            
                     bool dup = false;
-                    int mo = moveObj.GetComponent<MovingObject>().item_id;
+                    int item_id = moveObj.GetComponent<MovingObject>().item_id;
                     // A placed item that is picked up again is already in the list, so the
                     // duplicate check stops it from being added twice.
                     for (int k = 0; k < putObjects.Count; k++)
                     {
-                        if (putObjects[k].GetComponent<MovingObject>().item_id == mo)
+                        if (putObjects[k].GetComponent<MovingObject>().item_id == item_id)
                         {
                             dup = true;
                         }
