@@ -68,7 +68,7 @@ public class GameManager_G02 : GameManager {
 		SoundManager = GameObject.FindGameObjectWithTag("Sound");
 		if (SoundManager != null)
 		{
-			SoundManager.GetComponent<SoundManager>().PlayBGM(global::SoundManager.BGM.G02);
+			SoundManager.GetComponent<SoundManager>().PlayBGM(global::SoundManager.BGM.STAGE);
 		}
 
 		if (MainController.isChallengeMode || MainController.isContinue)
@@ -370,7 +370,7 @@ public class GameManager_G02 : GameManager {
 
 		baseObj.SetActive(true);
 		SoundManager.GetComponent<SoundManager>().StopBGM();
-		SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.START_TAP);
+		SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.CLICK);
 		Invoke("StartAnimation",1f);
 	}
 

@@ -66,7 +66,7 @@ public class GameManager_P03 : GameManager
         //BGM呼び出し
         if (SoundManager != null)
         {
-            SoundManager.GetComponent<SoundManager>().PlayBGM((int)global::SoundManager.BGM_LIST.PAN);
+            SoundManager.GetComponent<SoundManager>().PlayBGM(global::SoundManager.BGM.STAGE);
         }
 
         // Continue mode also skips the rules, so Init can carry the earlier resultScore over.
@@ -109,7 +109,7 @@ public class GameManager_P03 : GameManager
                 else if (Timer == 4)
                 {
                     // With Timer starting at 60, this fires once, when four seconds remain.
-                    SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.COUNT_DOWN);
+                    SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.COUNTDOWN);
                 }
 
                 //生成のインターバルを１加算
@@ -129,7 +129,7 @@ public class GameManager_P03 : GameManager
     //ボールを地面に落とす
     void BallThrow()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.FALL_SOUND);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.FALL_SOUND);
         // A value from 0 to 9; 0, 1 and 2 give an apple, so about 3 in 10 throws are apples.
         int rand = Random.Range(0, 10);
 
@@ -166,20 +166,20 @@ public class GameManager_P03 : GameManager
     //スカサカのキャッチボイス
     public void SukaCatch()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.PAN_CATCH_VOICE);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.PAN_CATCH_VOICE);
     }
 
     //ボールをキャッチしました
     public void CatchBall()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.CATCH);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.CATCH);
         Score += 1;
     }
 
     //ボールをキャッチ失敗しました
     public void FailBall()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.ERROR);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.ERROR);
         // A missed egg costs a point, but the score never drops below zero.
         Score -= 1;
 
@@ -194,7 +194,7 @@ public class GameManager_P03 : GameManager
     //リンゴに当たった
     public void HitApple()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.ERROR);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.ERROR);
 
         // Challenge mode has no lives, so apples only play the error sound there.
         if (MainController.isChallengeMode != true)
@@ -288,7 +288,7 @@ public class GameManager_P03 : GameManager
 
         //サウンドマネージャー
         SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.CLICK);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.CLICK);
 
         // Start sequence: one second of quiet, then the start text and sound for two seconds, then
         // play begins.
@@ -298,7 +298,7 @@ public class GameManager_P03 : GameManager
     void StartAnimation()
     {
         StartText.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE((int)global::SoundManager.SE_LIST.PAN_START);
+        SoundManager.GetComponent<SoundManager>().PlaySE(global::SoundManager.SE.START);
         Invoke("FinishAnimation", 2);
     }
 

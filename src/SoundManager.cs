@@ -54,34 +54,22 @@ public class SoundManager : MonoBehaviour
     public static bool isInit = false;
 
     /// <summary>PlayBGM types by name.</summary>
-    public enum BGM_LIST
+    public static class BGM
     {
-        PAN = 2,
+        public const int STAGE = 2;
     }
 
     /// <summary>PlaySE types by name, in the numbering of PlaySE.</summary>
-    public enum SE_LIST
-    {
-        CLICK = 1,
-        PAN_START = 2,
-        COUNT_DOWN = 3,
-        FALL_SOUND = 28,
-        PAN_CATCH_VOICE = 29,
-        CATCH = 30,
-        ERROR = 31,
-    }
-
-    public static class BGM
-    {
-        public const int G02 = 2;
-    }
-
     public static class SE
     {
-        public const int START_TAP = 1;
+        public const int CLICK = 1;
         public const int START = 2;
         public const int COUNTDOWN = 3;
         public const int HAKU = 13;
+        public const int FALL_SOUND = 28;
+        public const int PAN_CATCH_VOICE = 29;
+        public const int CATCH = 30;
+        public const int ERROR = 31;
         public const int EX_BOMB = 42;
     }
     /// <summary>
